@@ -3,7 +3,6 @@ namespace Telravex.Acs.Services
     using System;
 
     using Telravex.Acs.Dal;
-    using Telravex.Acs.Dto.Currencies;
     using Telravex.Acs.Services.Faults;
     using Telravex.Acs.Services.Messages.Currencies;
     using Telravex.Exceptions;

@@ -1,0 +1,73 @@
+namespace Telravex.Exceptions
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.ComponentModel.DataAnnotations;
+    using System.Linq;
+
+    public class ValidationErrors : Dictionary<string, List<string>>
+    {
+        public void Validate(object instance)
+        {
+            if (instance == null)
+            {
+                return;
+            }
+            var results = new List<ValidationResult>();
+            Validator.TryValidateObject(instance, new ValidationContext(instance), results, true);
+            foreach (var result in results)
+            {
+                foreach (var member in result.MemberNames.DefaultIfEmpty(instance.GetType().Name))
+                {
+                    if (!ContainsKey(member))
+                    {
+                        this[member] = new List<string>();
+                    }
+                    this[member].Add(result.ErrorMessage);
+                }
+            }
+            var held = instance.GetType().GetProperties()
+                .Where(p => p.GetIndexParameters().Length == 0 && p.PropertyType.Namespace != null && p.PropertyType.Namespace.StartsWith("Telravex.Acs.Dto"))
+                .Select(p => p.GetValue(instance));
+            foreach (var value in held)
+            {
+                if (value is IEnumerable items)
+                {
+                    foreach (var item in items)
+                    {
+                        Validate(item);
+                    }
+                }
+                else
+                {
+                    Validate(value);
+                }
+            }
+        }
+    }
+
+    public class ValidationException : Exception
+    {
+        public ValidationException(string typeName, ValidationErrors errors)
+            : base(string.Format("Validation of {0} failed.", typeName))
+        {
+            TypeName = typeName;
+            Errors = new Dictionary<string, List<string>>(errors);
+        }
+
+        public string TypeName { get; private set; }
+        public IDictionary<string, List<string>> Errors { get; private set; }
+    }
+
+    public class RecordNotFoundException : Exception
+    {
+        public RecordNotFoundException() : base("Record not found.") { }
+        public RecordNotFoundException(string message) : base(message) { }
+    }
+
+    public class RecordNotFoundException<T> : RecordNotFoundException
+    {
+        public RecordNotFoundException() : base(typeof(T).Name + " not found.") { }
+    }
+}

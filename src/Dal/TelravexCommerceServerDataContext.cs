@@ -1,0 +1,57 @@
+namespace Telravex.Acs.Dal
+{
+    using Microsoft.EntityFrameworkCore;
+
+    public partial class TelravexCommerceServerDataContext : DbContext
+    {
+        public static string ConnectionString = "Data Source=acs.db";
+
+        public DbSet<OrderStatus> OrderStatuses { get; set; }
+        public DbSet<PaymentStatus> PaymentStatuses { get; set; }
+        public DbSet<GatewayStatus> GatewayStatus { get; set; }
+
+        public void SubmitChanges()
+        {
+            SaveChanges();
+        }
+
+        protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
+        {
+            optionsBuilder.UseSqlite(ConnectionString);
+        }
+
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<OrderStatus>().HasData(
+                new OrderStatus { OrderStatusId = 1, StatusName = "New" },
+                new OrderStatus { OrderStatusId = 2, StatusName = "Shipped" },
+                new OrderStatus { OrderStatusId = 3, StatusName = "Cancelled" },
+                new OrderStatus { OrderStatusId = 4, StatusName = "Rejected" });
+            modelBuilder.Entity<PaymentStatus>().HasData(
+                new PaymentStatus { PaymentStatusId = 1, StatusName = "Pending" },
+                new PaymentStatus { PaymentStatusId = 2, StatusName = "Completed" },
+                new PaymentStatus { PaymentStatusId = 3, StatusName = "Failed" });
+            modelBuilder.Entity<GatewayStatus>().HasData(
+                new GatewayStatus { GatewayStatusId = 1, StatusName = "Active" },
+                new GatewayStatus { GatewayStatusId = 2, StatusName = "Inactive" });
+        }
+    }
+
+    public class OrderStatus
+    {
+        public long OrderStatusId { get; set; }
+        public string StatusName { get; set; }
+    }
+
+    public class PaymentStatus
+    {
+        public long PaymentStatusId { get; set; }
+        public string StatusName { get; set; }
+    }
+
+    public class GatewayStatus
+    {
+        public long GatewayStatusId { get; set; }
+        public string StatusName { get; set; }
+    }
+}

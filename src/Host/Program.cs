@@ -1,0 +1,52 @@
+namespace Telravex.Acs.Services
+{
+    using System;
+    using System.Linq;
+    using System.ServiceModel;
+    using Microsoft.AspNetCore.Builder;
+    using Microsoft.Extensions.Configuration;
+    using Microsoft.Extensions.DependencyInjection;
+    using SoapCore;
+    using Telravex.Acs.Dal;
+
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            Build(args).Run();
+        }
+
+        public static WebApplication Build(string[] args)
+        {
+            var builder = WebApplication.CreateBuilder(args);
+            TelravexCommerceServerDataContext.ConnectionString = builder.Configuration.GetConnectionString("TelravexCommerceServer");
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                db.Database.EnsureCreated();
+            }
+
+            var services = typeof(Program).Assembly.GetTypes()
+                .Where(t => t.IsClass && !t.IsAbstract && t.Name.EndsWith("Service"))
+                .Select(t => new { Type = t, Contract = t.GetInterfaces().FirstOrDefault(i => i.IsDefined(typeof(ServiceContractAttribute), false)) })
+                .Where(s => s.Contract != null)
+                .ToList();
+            builder.Services.AddSoapCore();
+            foreach (var service in services)
+            {
+                builder.Services.AddScoped(service.Contract, service.Type);
+            }
+
+            var app = builder.Build();
+            foreach (var service in services)
+            {
+                ((IApplicationBuilder)app).UseSoapEndpoint(service.Contract, options =>
+                {
+                    options.Path = "/" + service.Type.Name + ".svc";
+                    options.EncoderOptions = new[] { new SoapEncoderOptions() };
+                    options.SoapSerializer = SoapSerializer.DataContractSerializer;
+                });
+            }
+            return app;
+        }
+    }
+}
