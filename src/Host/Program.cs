@@ -20,6 +20,8 @@ namespace Telravex.Acs.Services
         {
             var builder = WebApplication.CreateBuilder(args);
             TelravexCommerceServerDataContext.ConnectionString = builder.Configuration.GetConnectionString("TelravexCommerceServer");
+            EmailLogic.PickupDirectory = builder.Configuration["Smtp:PickupDirectory"] ?? EmailLogic.PickupDirectory;
+            EmailLogic.Host = builder.Configuration["Smtp:Host"];
             using (var db = new TelravexCommerceServerDataContext())
             {
                 db.Database.EnsureCreated();

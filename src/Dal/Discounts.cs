@@ -1,0 +1,23 @@
+namespace Telravex.Acs.Dal
+{
+    using System;
+    using Microsoft.EntityFrameworkCore;
+
+    public class Discount
+    {
+        public long DiscountId { get; set; }
+        public long ShopId { get; set; }
+        public long? CustomerId { get; set; }
+        public string Name { get; set; }
+        public decimal Amount { get; set; }
+        public bool IsPercentage { get; set; }
+        public DateTime? StartDate { get; set; }
+        public DateTime? EndDate { get; set; }
+        public bool IsActive { get; set; }
+    }
+
+    public partial class TelravexCommerceServerDataContext
+    {
+        public DbSet<Discount> Discounts { get; set; }
+    }
+}
