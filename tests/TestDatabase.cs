@@ -15,6 +15,7 @@ namespace Telravex.Acs.Tests
         public static void Create()
         {
             TelravexCommerceServerDataContext.ConnectionString = "Data Source=" + Path;
+            System.Web.Security.Roles.Provider = new DataContextRoleProvider();
             using (var db = new TelravexCommerceServerDataContext())
             {
                 db.Database.EnsureCreated();

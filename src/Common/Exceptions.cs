@@ -70,4 +70,24 @@ namespace Telravex.Exceptions
     {
         public RecordNotFoundException() : base(typeof(T).Name + " not found.") { }
     }
+
+    public class InvalidUserNameException : Exception
+    {
+        public InvalidUserNameException() : base("The user name is not valid.") { }
+    }
+
+    public class InvalidPasswordException : Exception
+    {
+        public InvalidPasswordException() : base("The password is not valid.") { }
+    }
+
+    public class InvalidEmailAddressException : Exception
+    {
+        public InvalidEmailAddressException() : base("The e-mail address is not valid.") { }
+    }
+
+    public class MissingTokenNewPasswordException : Exception
+    {
+        public MissingTokenNewPasswordException() : base("The e-mail template lacks the token [NewPassword].") { }
+    }
 }

@@ -22,8 +22,25 @@ namespace Telravex.Acs.Dal
         public bool IsShippingDefault { get; set; }
     }
 
+    public class Subscription
+    {
+        public long SubscriptionId { get; set; }
+        public long ShopId { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class ContactSubscription
+    {
+        public long ContactSubscriptionId { get; set; }
+        public long SubscriptionId { get; set; }
+        public long ShopId { get; set; }
+        public string Email { get; set; }
+    }
+
     public partial class TelravexCommerceServerDataContext
     {
         public DbSet<Contact> Contacts { get; set; }
+        public DbSet<Subscription> Subscriptions { get; set; }
+        public DbSet<ContactSubscription> ContactSubscriptions { get; set; }
     }
 }

@@ -3,6 +3,7 @@ namespace Telravex.Acs.Services
     using System;
     using System.Linq;
     using System.ServiceModel;
+    using System.Web.Security;
     using Microsoft.AspNetCore.Builder;
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.DependencyInjection;
@@ -22,6 +23,7 @@ namespace Telravex.Acs.Services
             TelravexCommerceServerDataContext.ConnectionString = builder.Configuration.GetConnectionString("TelravexCommerceServer");
             EmailLogic.PickupDirectory = builder.Configuration["Smtp:PickupDirectory"] ?? EmailLogic.PickupDirectory;
             EmailLogic.Host = builder.Configuration["Smtp:Host"];
+            Roles.Provider = new DataContextRoleProvider();
             using (var db = new TelravexCommerceServerDataContext())
             {
                 db.Database.EnsureCreated();
