@@ -90,4 +90,19 @@ namespace Telravex.Exceptions
     {
         public MissingTokenNewPasswordException() : base("The e-mail template lacks the token [NewPassword].") { }
     }
+
+    public class ProductNotFoundException : Exception
+    {
+        public ProductNotFoundException() : base("The product was not found.") { }
+    }
+
+    public class CurrencyNotFoundException : Exception
+    {
+        public CurrencyNotFoundException() : base("The currency was not found.") { }
+    }
+
+    public class InvalidLanguageException : Exception
+    {
+        public InvalidLanguageException() : base("The language is not valid.") { }
+    }
 }

@@ -19,6 +19,9 @@ namespace Telravex.Acs.Dal
         public long OrderDetailId { get; set; }
         public long OrderId { get; set; }
         public long? DiscountId { get; set; }
+        public long ProductId { get; set; }
+        public int Quantity { get; set; }
+        public decimal Price { get; set; }
     }
 
     public partial class TelravexCommerceServerDataContext

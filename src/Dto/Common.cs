@@ -1,0 +1,22 @@
+using System.Runtime.Serialization;
+using Telravex.Acs.EntityServices;
+
+[assembly: ContractNamespace(Namespaces.EntityServicesDto, ClrNamespace = "Telravex.Acs.Dto")]
+
+namespace Telravex.Acs.Dto
+{
+    public class SearchParameters
+    {
+        public long ShopId { get; set; }
+        public long? CustomerId { get; set; }
+        public string LanguageLocalization { get; set; }
+        public string CurrencyCode { get; set; }
+        public string ModelNumber { get; set; }
+        public int PageNumber { get; set; }
+        public int RowsPerPage { get; set; }
+    }
+
+    public enum ProductOrdering { Default, Name, NameDescending, Price, PriceDescending, Newest }
+
+    public enum OrderDirection { Ascending, Descending }
+}
