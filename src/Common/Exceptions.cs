@@ -28,7 +28,8 @@ namespace Telravex.Exceptions
                 }
             }
             var held = instance.GetType().GetProperties()
-                .Where(p => p.GetIndexParameters().Length == 0 && p.PropertyType.Namespace != null && p.PropertyType.Namespace.StartsWith("Telravex.Acs.Dto"))
+                .Where(p => p.GetIndexParameters().Length == 0)
+                .Where(p => ((p.PropertyType.IsGenericType ? p.PropertyType.GetGenericArguments()[0] : p.PropertyType).Namespace ?? string.Empty).StartsWith("Telravex.Acs.Dto"))
                 .Select(p => p.GetValue(instance));
             foreach (var value in held)
             {
@@ -104,5 +105,25 @@ namespace Telravex.Exceptions
     public class InvalidLanguageException : Exception
     {
         public InvalidLanguageException() : base("The language is not valid.") { }
+    }
+
+    public class LookupValueDoesNotExistException<T> : Exception
+    {
+        public LookupValueDoesNotExistException(object value) : base(string.Format("{0} '{1}' does not exist.", typeof(T).Name, value)) { }
+    }
+
+    public class ProductVariationAlreadyExistsException : Exception
+    {
+        public ProductVariationAlreadyExistsException() : base("The product already has a variation of that type name.") { }
+    }
+
+    public class ProductVariationNotFoundException : Exception
+    {
+        public ProductVariationNotFoundException() : base("The product variation was not found.") { }
+    }
+
+    public class ProductTypeFieldAlreadyUsedException : Exception
+    {
+        public ProductTypeFieldAlreadyUsedException() : base("A field of the product type is already used by products.") { }
     }
 }

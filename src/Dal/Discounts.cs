@@ -8,6 +8,7 @@ namespace Telravex.Acs.Dal
         public long DiscountId { get; set; }
         public long ShopId { get; set; }
         public long? CustomerId { get; set; }
+        public long? ManufacturerId { get; set; }
         public string Name { get; set; }
         public decimal Amount { get; set; }
         public bool IsPercentage { get; set; }

@@ -2,7 +2,6 @@ namespace Telravex.Acs.Services
 {
     using Telravex.Acs.Dal;
     using Telravex.Acs.Dto.Departments;
-    using Telravex.Acs.Integration.Departments;
     using Telravex.Acs.Services.Faults;
     using Telravex.Acs.Services.Messages.Departments;
     using Telravex.Exceptions;

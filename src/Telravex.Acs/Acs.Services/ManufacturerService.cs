@@ -3,10 +3,8 @@
 using System;
 using System.ServiceModel;
 using Telravex.Acs.Dal;
-using Telravex.Acs.Integration.Contracts;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.Manufacturers;
-using Telravex.Acs.Services.Utils;
 using Telravex.Acs.Services.Contracts;
 using Telravex.Exceptions;
 using Telravex.Logging;
@@ -293,7 +291,7 @@ namespace Telravex.Acs.Services
         {
             try
             {
-                if (Dal.DiscountsLogic.IsDiscountInUse(request.DiscountId))
+                if (DiscountsLogic.IsDiscountInUse(request.DiscountId))
                     throw new FaultException<Messages.Discounts.DiscountsFault>(new Messages.Discounts.DiscountsFault(Messages.Discounts.DiscountsFault.FaultDetail.DiscountInUse));
 
 

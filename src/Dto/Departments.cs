@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+using Telravex.Acs.EntityServices;
+
+[assembly: ContractNamespace(Namespaces.EntityServicesDtoDepartments, ClrNamespace = "Telravex.Acs.Dto.Departments")]
+
+namespace Telravex.Acs.Dto.Departments
+{
+    public class Department
+    {
+        public long Id { get; set; }
+        public long? ParentId { get; set; }
+        public string Name { get; set; }
+        public string AltTag { get; set; }
+        public string ImageUrl { get; set; }
+        public string PageUrl { get; set; }
+    }
+}
