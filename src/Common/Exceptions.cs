@@ -126,4 +126,9 @@ namespace Telravex.Exceptions
     {
         public ProductTypeFieldAlreadyUsedException() : base("A field of the product type is already used by products.") { }
     }
+
+    public class DefaultLocaleTranslationNotDefinedException : Exception
+    {
+        public DefaultLocaleTranslationNotDefinedException() : base("The shop has no translation for its default locale.") { }
+    }
 }

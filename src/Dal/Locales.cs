@@ -9,8 +9,17 @@ namespace Telravex.Acs.Dal
         public string Name { get; set; }
     }
 
+    public class ShopLocale
+    {
+        public long ShopLocaleId { get; set; }
+        public long ShopId { get; set; }
+        public long LocaleId { get; set; }
+        public bool IsActive { get; set; }
+    }
+
     public partial class TelravexCommerceServerDataContext
     {
         public DbSet<Locale> Locales { get; set; }
+        public DbSet<ShopLocale> ShopLocales { get; set; }
     }
 }
