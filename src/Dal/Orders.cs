@@ -8,6 +8,8 @@ namespace Telravex.Acs.Dal
         public long OrderId { get; set; }
         public long ShopId { get; set; }
         public long? CustomerId { get; set; }
+        public long? SelectedListId { get; set; }
+        public long CurrencyId { get; set; }
         public long? BillingContactId { get; set; }
         public long? ShippingContactId { get; set; }
         public long OrderStatusId { get; set; }

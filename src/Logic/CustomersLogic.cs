@@ -4,7 +4,6 @@ namespace Telravex.Acs.EntityServices.Logic
     using System.Collections.Generic;
     using System.Linq;
     using System.ServiceModel;
-    using Microsoft.EntityFrameworkCore;
     using Telravex.Acs.Dal;
     using Telravex.Acs.Services;
     using Telravex.Acs.Services.Messages.Customers;
@@ -138,18 +137,12 @@ namespace Telravex.Acs.EntityServices.Logic
 
         public static Discount GetDiscount(long discountId)
         {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                return db.Discounts.Find(discountId);
-            }
+            return DiscountsLogic.GetPurchaseDiscount(discountId);
         }
 
         public static void RemoveDiscount(long discountId)
         {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Discounts.Where(d => d.DiscountId == discountId).ExecuteDelete();
-            }
+            DiscountsLogic.RemovePurchaseDiscount(discountId);
         }
 
         private static IQueryable<CustomerDto> Customers(TelravexCommerceServerDataContext db)

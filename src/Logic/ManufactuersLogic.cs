@@ -4,7 +4,6 @@ namespace Telravex.Acs.Services
     using System.Collections.Generic;
     using System.Linq;
     using System.ServiceModel;
-    using Microsoft.EntityFrameworkCore;
     using Telravex.Acs.Dal;
     using Telravex.Acs.Services.Messages.Manufacturers;
     using Telravex.Exceptions;
@@ -136,18 +135,12 @@ namespace Telravex.Acs.Services
 
         public static Discount GetDiscount(long discountId)
         {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                return db.Discounts.Find(discountId);
-            }
+            return DiscountsLogic.GetPurchaseDiscount(discountId);
         }
 
         public static void RemoveDiscount(long discountId)
         {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Discounts.Where(d => d.DiscountId == discountId).ExecuteDelete();
-            }
+            DiscountsLogic.RemovePurchaseDiscount(discountId);
         }
     }
 }
