@@ -1,0 +1,18 @@
+namespace Telravex.Acs.Dal
+{
+    using Microsoft.EntityFrameworkCore;
+
+    public class Affiliate
+    {
+        public long AffiliateId { get; set; }
+        public long ShopId { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public bool IsActive { get; set; }
+    }
+
+    public partial class TelravexCommerceServerDataContext
+    {
+        public DbSet<Affiliate> Affiliates { get; set; }
+    }
+}
