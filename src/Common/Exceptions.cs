@@ -70,6 +70,7 @@ namespace Telravex.Exceptions
     public class RecordNotFoundException<T> : RecordNotFoundException
     {
         public RecordNotFoundException() : base(typeof(T).Name + " not found.") { }
+        public RecordNotFoundException(string message) : base(message) { }
     }
 
     public class InvalidUserNameException : Exception
@@ -130,5 +131,21 @@ namespace Telravex.Exceptions
     public class DefaultLocaleTranslationNotDefinedException : Exception
     {
         public DefaultLocaleTranslationNotDefinedException() : base("The shop has no translation for its default locale.") { }
+    }
+
+    public class GiftRegistryItemAlreadyExistsException : Exception
+    {
+        public GiftRegistryItemAlreadyExistsException() : base("The gift registry already holds the item.") { }
+    }
+
+    public class ShoppingCartAlreadyAssignedToCustomerException : Exception
+    {
+        public ShoppingCartAlreadyAssignedToCustomerException(long shoppingCartId)
+            : base(string.Format("Shopping cart {0} is already assigned to a customer.", shoppingCartId))
+        {
+            ShoppingCartId = shoppingCartId;
+        }
+
+        public long ShoppingCartId { get; private set; }
     }
 }

@@ -11,8 +11,18 @@ namespace Telravex.Acs.Dal
         public bool IsActive { get; set; }
     }
 
+    public class AffiliatePrice
+    {
+        public long AffiliatePriceId { get; set; }
+        public long AffiliateId { get; set; }
+        public long ProductId { get; set; }
+        public long CurrencyId { get; set; }
+        public decimal Price { get; set; }
+    }
+
     public partial class TelravexCommerceServerDataContext
     {
         public DbSet<Affiliate> Affiliates { get; set; }
+        public DbSet<AffiliatePrice> AffiliatePrices { get; set; }
     }
 }

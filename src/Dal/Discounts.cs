@@ -18,6 +18,7 @@ namespace Telravex.Acs.Dal
         public DateTime? EndDate { get; set; }
         public bool IsActive { get; set; }
         public bool IsPurchaseDiscount { get; set; }
+        public string Code { get; set; }
     }
 
     public class DiscountPrice

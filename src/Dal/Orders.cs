@@ -24,6 +24,7 @@ namespace Telravex.Acs.Dal
         public long ProductId { get; set; }
         public int Quantity { get; set; }
         public decimal Price { get; set; }
+        public long? GiftRegistryItemId { get; set; }
     }
 
     public partial class TelravexCommerceServerDataContext

@@ -5,6 +5,8 @@ namespace Telravex.Acs.Dal
 
     public class SelectedList
     {
+        public const string ShoppingCart = "ShoppingCart";
+
         public long SelectedListId { get; set; }
         public long ShopId { get; set; }
         public long? CustomerId { get; set; }
@@ -23,11 +25,20 @@ namespace Telravex.Acs.Dal
         public long? ProductVariationId { get; set; }
         public int Quantity { get; set; }
         public long? ParentSelectedItemId { get; set; }
+        public long? RecurringProfileId { get; set; }
+    }
+
+    public class SelectedListAffiliate
+    {
+        public long SelectedListAffiliateId { get; set; }
+        public long SelectedListId { get; set; }
+        public long AffiliateId { get; set; }
     }
 
     public partial class TelravexCommerceServerDataContext
     {
         public DbSet<SelectedList> SelectedLists { get; set; }
         public DbSet<SelectedItem> SelectedItems { get; set; }
+        public DbSet<SelectedListAffiliate> SelectedListAffiliates { get; set; }
     }
 }

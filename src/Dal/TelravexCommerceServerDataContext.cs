@@ -22,6 +22,7 @@ namespace Telravex.Acs.Dal
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
+            modelBuilder.Entity<Payment>().HasOne(p => p.GenericPayment).WithOne().HasForeignKey<GenericPayment>(g => g.PaymentId);
             modelBuilder.Entity<OrderStatus>().HasData(
                 new OrderStatus { OrderStatusId = 1, StatusName = "New" },
                 new OrderStatus { OrderStatusId = 2, StatusName = "Shipped" },
@@ -32,8 +33,8 @@ namespace Telravex.Acs.Dal
                 new PaymentStatus { PaymentStatusId = 2, StatusName = "Completed" },
                 new PaymentStatus { PaymentStatusId = 3, StatusName = "Failed" });
             modelBuilder.Entity<GatewayStatus>().HasData(
-                new GatewayStatus { GatewayStatusId = 1, StatusName = "Active" },
-                new GatewayStatus { GatewayStatusId = 2, StatusName = "Inactive" });
+                new GatewayStatus { GatewayStatusId = 1, Name = "Active" },
+                new GatewayStatus { GatewayStatusId = 2, Name = "Inactive" });
         }
     }
 
@@ -52,6 +53,6 @@ namespace Telravex.Acs.Dal
     public class GatewayStatus
     {
         public long GatewayStatusId { get; set; }
-        public string StatusName { get; set; }
+        public string Name { get; set; }
     }
 }

@@ -1,5 +1,10 @@
 namespace Telravex.Acs.Services.Messages.Promotions
 {
+    public class AppliedPromotion
+    {
+        public string Code { get; set; }
+    }
+
     public class PromotionsFault
     {
         public PromotionsFault(FaultDetail detail)

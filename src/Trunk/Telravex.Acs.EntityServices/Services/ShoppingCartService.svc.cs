@@ -4,7 +4,6 @@ using System.ServiceModel;
 using Telravex.Acs.Services.Contracts;
 using Telravex.Acs.Services.Faults;
 
-using Faults = Telravex.Acs.Services.Messages.ShoppingCarts.ShoppingCartsFault;
 using Logics = Telravex.Acs.Services.Logics;
 using Logger = Telravex.Logging.EventLogger;
 using Telravex.Acs.Services.Messages.ShoppingCarts;
@@ -56,7 +55,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.AffiliateNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.AffiliateNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -94,7 +93,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartAlreadyAssignedToCustomer);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartAlreadyAssignedToCustomer);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -167,7 +166,7 @@ namespace Telravex.Acs.Services
                 if (!ex.Message.Equals("Shopping Cart not found."))
                     Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -205,7 +204,7 @@ namespace Telravex.Acs.Services
                 if (!ex.Message.Equals("Shopping Cart not found."))
                     Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -239,7 +238,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -278,7 +277,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartAlreadyAssignedToCustomer);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartAlreadyAssignedToCustomer);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -352,7 +351,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -386,7 +385,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -420,7 +419,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -453,7 +452,7 @@ namespace Telravex.Acs.Services
             catch (Telravex.Exceptions.RecordNotFoundException ex)
             {
                 Logger.LogEvent(ex);
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
@@ -497,7 +496,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(Faults.FaultDetail.ShoppingCartNotFound);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {
