@@ -3,7 +3,6 @@ namespace Telravex.Acs.EntityServices.Logic
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using System.ServiceModel;
     using Telravex.Acs.Dal;
     using Telravex.Acs.Services;
     using Telravex.Acs.Services.Messages.Customers;
@@ -110,29 +109,15 @@ namespace Telravex.Acs.EntityServices.Logic
 
         public static long CreateDiscount(Discount discount, long customerId)
         {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                discount.DiscountId = 0;
-                discount.CustomerId = customerId;
-                db.Discounts.Add(discount);
-                db.SubmitChanges();
-                return discount.DiscountId;
-            }
+            discount.DiscountId = 0;
+            discount.CustomerId = customerId;
+            return DiscountsLogic.SaveDiscount(discount);
         }
 
         public static long UpdateDiscount(Discount discount, long customerId)
         {
-            if (DiscountsLogic.IsDiscountInUse(discount.DiscountId))
-            {
-                throw new FaultException("DiscountInUse");
-            }
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                discount.CustomerId = customerId;
-                db.Discounts.Update(discount);
-                db.SubmitChanges();
-                return discount.DiscountId;
-            }
+            discount.CustomerId = customerId;
+            return DiscountsLogic.SaveDiscount(discount);
         }
 
         public static Discount GetDiscount(long discountId)

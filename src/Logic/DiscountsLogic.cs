@@ -76,12 +76,21 @@ namespace Telravex.Acs.Services
 
         public static long CreatePurchaseDiscount(Discount discount, long shopId)
         {
+            discount.DiscountId = 0;
+            discount.ShopId = shopId;
+            discount.IsPurchaseDiscount = true;
+            return SaveDiscount(discount);
+        }
+
+        public static long SaveDiscount(Discount discount)
+        {
+            if (discount.DiscountId != 0 && IsDiscountInUse(discount.DiscountId))
+            {
+                throw new FaultException("DiscountInUse");
+            }
             using (var db = new TelravexCommerceServerDataContext())
             {
-                discount.DiscountId = 0;
-                discount.ShopId = shopId;
-                discount.IsPurchaseDiscount = true;
-                db.Discounts.Add(discount);
+                db.Discounts.Update(discount);
                 db.SubmitChanges();
                 return discount.DiscountId;
             }

@@ -3,7 +3,6 @@ namespace Telravex.Acs.Services
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using System.ServiceModel;
     using Telravex.Acs.Dal;
     using Telravex.Acs.Services.Messages.Manufacturers;
     using Telravex.Exceptions;
@@ -108,29 +107,15 @@ namespace Telravex.Acs.Services
 
         public static long CreateDiscount(Discount discount, long manufacturerId)
         {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                discount.DiscountId = 0;
-                discount.ManufacturerId = manufacturerId;
-                db.Discounts.Add(discount);
-                db.SubmitChanges();
-                return discount.DiscountId;
-            }
+            discount.DiscountId = 0;
+            discount.ManufacturerId = manufacturerId;
+            return DiscountsLogic.SaveDiscount(discount);
         }
 
         public static long UpdateDiscount(Discount discount, long manufacturerId)
         {
-            if (DiscountsLogic.IsDiscountInUse(discount.DiscountId))
-            {
-                throw new FaultException("DiscountInUse");
-            }
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                discount.ManufacturerId = manufacturerId;
-                db.Discounts.Update(discount);
-                db.SubmitChanges();
-                return discount.DiscountId;
-            }
+            discount.ManufacturerId = manufacturerId;
+            return DiscountsLogic.SaveDiscount(discount);
         }
 
         public static Discount GetDiscount(long discountId)
