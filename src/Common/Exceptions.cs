@@ -148,4 +148,14 @@ namespace Telravex.Exceptions
 
         public long ShoppingCartId { get; private set; }
     }
+
+    public class ShoppingCartNotFoundException : Exception
+    {
+        public ShoppingCartNotFoundException() : base("Shopping Cart not found.") { }
+    }
+
+    public class PaymentGatewayShouldBeActive : Exception
+    {
+        public PaymentGatewayShouldBeActive() : base("A shop must keep an active payment gateway.") { }
+    }
 }

@@ -3,7 +3,6 @@ using Telravex.Acs.Services.Messages.PaymentGateways;
 using Telravex.Acs.Services.Faults;
 using System.ServiceModel;
 using Telravex.Acs.Dal;
-using System.ServiceModel.Activation;
 using System.Linq;
 using Telravex.Exceptions;
 using Telravex.Logging;
@@ -55,7 +54,7 @@ namespace Telravex.Acs.Services
                 Telravex.Acs.Dal.GatewayStatus gatewayStatus = db.GatewayStatusReadByName(request.PaymentGateway.Status.ToString()).FirstOrDefault();
                 PaymentGateway paymentGateway = request.PaymentGateway.CreateDalPaymentGateway(gatewayStatus);
 
-                if (request.PaymentGateway.Status.Equals(Telravex.Acs.Dto.PaymentGateways.GatewayStatus.Active))
+                if (request.PaymentGateway.Status.Equals(Telravex.Acs.Dto.PaymentGateways.GatewayStatus.Inactive))
                 {
                     TelravexCommerceServerDataContext dc = new TelravexCommerceServerDataContext();
                     var q = from p in dc.PaymentGateways

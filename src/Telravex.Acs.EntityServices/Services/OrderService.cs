@@ -6,6 +6,7 @@ using Telravex.Acs.Dal;
 using Telravex.Acs.Dto.Orders;
 using Telravex.Acs.Services.Messages.Orders;
 using Telravex.Exceptions;
+using Telravex.Extensions;
 using Telravex.Logging;
 
 namespace Telravex.Acs.Services

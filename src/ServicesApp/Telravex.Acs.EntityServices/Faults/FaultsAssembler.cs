@@ -156,7 +156,7 @@ namespace Telravex.Acs.Services.Faults
         /// </summary>
         /// <param name="detail">The detail.</param>
         /// <returns>The payments fault exception.</returns>
-        public static FaultException<PaymentsFault> MakePaymentsFaultException(PaymentsFault.FaultDetail detail)
+        public static FaultException<PaymentsFault> MakePaymentsFaultException(this PaymentsFault.FaultDetail detail)
         {
             string reason;
             switch (detail)
