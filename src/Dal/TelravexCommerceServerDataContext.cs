@@ -35,6 +35,11 @@ namespace Telravex.Acs.Dal
             modelBuilder.Entity<GatewayStatus>().HasData(
                 new GatewayStatus { GatewayStatusId = 1, Name = "Active" },
                 new GatewayStatus { GatewayStatusId = 2, Name = "Inactive" });
+            modelBuilder.Entity<DurationModifier>().HasData(
+                new DurationModifier { DurationModifierId = 1, Name = "Days" },
+                new DurationModifier { DurationModifierId = 2, Name = "Weeks" },
+                new DurationModifier { DurationModifierId = 3, Name = "Months" },
+                new DurationModifier { DurationModifierId = 4, Name = "Years" });
         }
     }
 
