@@ -13,8 +13,6 @@ using Telravex.Logging;
 using System.ServiceModel;
 using System.IO;
 using System.Runtime.Serialization.Json;
-using Telravex.Acs.Dal.Queries;
-using Telravex.Acs.Dal.Models;
 
 
 namespace Telravex.Acs.Services

@@ -19,9 +19,19 @@ namespace Telravex.Acs.Dal
         public decimal Price { get; set; }
     }
 
+    public class ShippingLabel
+    {
+        public long ShippingLabelId { get; set; }
+        public long ShipmentId { get; set; }
+        public string LabelId { get; set; }
+        public string TrackingNumber { get; set; }
+        public string Label { get; set; }
+    }
+
     public partial class TelravexCommerceServerDataContext
     {
         public DbSet<ShippingMethod> ShippingMethods { get; set; }
         public DbSet<ShippingMethodPrice> ShippingMethodPrices { get; set; }
+        public DbSet<ShippingLabel> ShippingLabels { get; set; }
     }
 }

@@ -9,6 +9,7 @@ namespace Telravex.Acs.Services
     using Microsoft.Extensions.DependencyInjection;
     using SoapCore;
     using Telravex.Acs.Dal;
+    using Telravex.Acs.EntityServices.Logic;
 
     public class Program
     {
@@ -23,6 +24,7 @@ namespace Telravex.Acs.Services
             TelravexCommerceServerDataContext.ConnectionString = builder.Configuration.GetConnectionString("TelravexCommerceServer");
             EmailLogic.PickupDirectory = builder.Configuration["Smtp:PickupDirectory"] ?? EmailLogic.PickupDirectory;
             EmailLogic.Host = builder.Configuration["Smtp:Host"];
+            ShippingMethodsLogic.EShipUrl = builder.Configuration["EShip:Url"];
             Roles.Provider = new DataContextRoleProvider();
             using (var db = new TelravexCommerceServerDataContext())
             {
