@@ -5,6 +5,7 @@ namespace Telravex.Acs.Dal
     using System.ComponentModel.DataAnnotations.Schema;
     using System.Linq;
     using System.Linq.Expressions;
+    using System.Runtime.Serialization;
     using Microsoft.EntityFrameworkCore;
 
     public class Order
@@ -20,6 +21,7 @@ namespace Telravex.Acs.Dal
         public DateTime DateCreated { get; set; }
         public string ExternalId { get; set; }
         public string Notes { get; set; }
+        public long? ParentOrderId { get; set; }
         [NotMapped] public List<Payment> Payments { get; set; }
         [NotMapped] public SelectedList SelectedList { get; set; }
         [NotMapped] public OrderStatus OrderStatus { get; set; }
@@ -55,6 +57,7 @@ namespace Telravex.Acs.Dal
         public string CardHolderName { get; set; }
         public string CardType { get; set; }
         public string CardLastDigits { get; set; }
+        [IgnoreDataMember] public string CardNumber { get; set; }
         public int ExpiryMonth { get; set; }
         public int ExpiryYear { get; set; }
     }

@@ -47,6 +47,7 @@ namespace Telravex.Acs.Services
                     Price = l.UnitPrice,
                     AvailableDownloads = db.ProductDigitalDownloads.Where(d => d.ProductId == l.ProductId).Select(d => d.MaxDownloads).FirstOrDefault() ?? 0
                 }).ToList());
+                RecurringOrdersLogic.AddRecurringItems(db, row, lines);
                 db.Shipments.Add(new Shipment { OrderId = row.OrderId, ShippingContactId = row.ShippingContactId });
                 var payment = new Payment
                 {
@@ -222,6 +223,7 @@ namespace Telravex.Acs.Services
                 profile.CardHolderName = billingInfo.CardHolderName;
                 profile.CardType = billingInfo.CardType;
                 profile.CardLastDigits = number.Substring(Math.Max(0, number.Length - 4));
+                profile.CardNumber = billingInfo.CardNumber;
                 profile.ExpiryMonth = billingInfo.ExpiryMonth;
                 profile.ExpiryYear = billingInfo.ExpiryYear;
                 db.SubmitChanges();
