@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using System.Web.ApplicationServices;
 using System.Workflow.Activities;
 using System.Workflow.ComponentModel;
 using Telravex.Acs.Dal;
@@ -44,6 +43,7 @@ namespace Telravex.Acs.Services
         public string SmtpPassword { get; set; }
         public bool IsAuthenticatedSmtp { get; set; }
         public string Error { get; set; }
+        public long OrderId { get; set; }
         public SubmitOrderRequest Request;
         public SubmitOrderResponse Response = new SubmitOrderResponse();
         
@@ -52,6 +52,7 @@ namespace Telravex.Acs.Services
             if (Request == null || Request.Payments == null || Request.Payments.Count == 0)
             {
                 EventLogger.LogEvent("Payments have not been set");
+                this._orderApproved = false;
                 e.Result = false;
                 return;
             }

@@ -20,6 +20,7 @@ namespace Telravex.Acs.Dal
         public long ProductId { get; set; }
         public long? ProductVariationId { get; set; }
         public int QuantityRequested { get; set; }
+        public int QuantityPurchased { get; set; }
     }
 
     public class GiftRegistryItemNote

@@ -33,13 +33,20 @@ namespace Telravex.Acs.Services
 
             var services = typeof(Program).Assembly.GetTypes()
                 .Where(t => t.IsClass && !t.IsAbstract && t.Name.EndsWith("Service"))
-                .Select(t => new { Type = t, Contract = t.GetInterfaces().FirstOrDefault(i => i.IsDefined(typeof(ServiceContractAttribute), false)) })
+                .Select(t => new { Type = t, Contract = t.GetInterfaces().FirstOrDefault(i => i.IsDefined(typeof(ServiceContractAttribute), false)) ?? WorkflowServiceHost.GetContractType(t) })
                 .Where(s => s.Contract != null)
                 .ToList();
             builder.Services.AddSoapCore();
             foreach (var service in services)
             {
-                builder.Services.AddScoped(service.Contract, service.Type);
+                if (service.Contract.IsAssignableFrom(service.Type))
+                {
+                    builder.Services.AddScoped(service.Contract, service.Type);
+                }
+                else
+                {
+                    builder.Services.AddScoped(service.Contract, provider => WorkflowServiceHost.CreateService(service.Type, service.Contract));
+                }
             }
 
             var app = builder.Build();

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using Telravex.Acs.Dal;
+using Telravex.Acs.Services;
+using Telravex.Acs.Services.Messages.OrderProcessing;
+using Xunit;
+using Pay = Telravex.Acs.Dto.OrderProcessing;
+
+namespace Telravex.Acs.Tests
+{
+    public class OrderProcessingTests
+    {
+        private static readonly string Mail = Path.Combine(Path.GetTempPath(), "acs-mail-" + Guid.NewGuid().ToString("N"));
+
+        private static SubmitOrderRequest Order(long shopId, params Pay.Payment[] payments)
+        {
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                var item = new GiftRegistryItem { GiftRegistryId = shopId, ProductId = 1, QuantityRequested = 3 };
+                var order = new Order { ShopId = shopId, OrderStatusId = 2, DateCreated = DateTime.Now };
+                db.AddRange(item, order, new PaymentGateway { ShopId = shopId, Name = "Card", StatusId = 1 },
+                    new ShopConfiguration { ShopId = shopId, Type = "EmailTemplate", Key = "Paid", Value = "Paid order [No]" },
+                    new ShopConfiguration { ShopId = shopId, Type = "EmailTemplate", Key = "Failed", Value = "Failed order [No]" });
+                db.SubmitChanges();
+                db.Add(new OrderDetail { OrderId = order.OrderId, ProductId = 1, Quantity = 2, GiftRegistryItemId = item.GiftRegistryItemId });
+                db.SubmitChanges();
+                return new SubmitOrderRequest
+                {
+                    ShopId = shopId, OrderId = order.OrderId, Payments = payments.ToList(), PaymentSuccessEmailTemplate = "Paid", PaymentErrorEmailTemplate = "Failed",
+                    EmailTemplateTokenValues = new Dictionary<string, string> { { "EmailAddress", "buyer@x.test" }, { "No", shopId.ToString() } }
+                };
+            }
+        }
+
+        private static void Submit(SubmitOrderRequest request, IOrderProcessingService service = null)
+        {
+            EmailLogic.PickupDirectory = Mail;
+            service = service ?? (IOrderProcessingService)WorkflowServiceHost.CreateService(typeof(OrderProcessingService), typeof(IOrderProcessingService));
+            Assert.NotNull(service.SubmitOrder(request.OrderId, request));
+        }
+
+        private static void AssertApproved(SubmitOrderRequest request)
+        {
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                Assert.Equal(1, db.Orders.Find(request.OrderId).OrderStatusId);
+                Assert.Equal(2, db.GiftRegistryItems.Single(i => i.GiftRegistryId == request.ShopId).QuantityPurchased);
+            }
+            Assert.Contains(Directory.GetFiles(Mail).Select(File.ReadAllText), m => m.Contains("Paid order " + request.ShopId));
+        }
+
+        [Fact]
+        public void StoresAndCompletesCardAndBankPaymentsOfAnApprovedOrder()
+        {
+            var request = Order(1600, new Pay.CreditCardPayment { CardNumber = "4111", TransactionId = "T1", Amount = 10 }, new Pay.BankPayment { AccountNumber = "99", TransactionId = "T2", Amount = 5 });
+            Submit(request);
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                var gatewayId = db.PaymentGateways.Single(g => g.ShopId == 1600).PaymentGatewayId;
+                var payments = db.Payments.Where(p => p.OrderId == request.OrderId).OrderBy(p => p.PaymentId).ToList();
+                Assert.Equal(request.Payments.Select(p => p.Id), payments.Select(p => p.PaymentId));
+                Assert.All(payments, p => Assert.Equal((2L, (long?)gatewayId), (p.StatusId, p.GatewayId)));
+                var card = db.CreditCardPayments.Find(payments[0].PaymentId);
+                var bank = db.BankPayments.Find(payments[1].PaymentId);
+                Assert.Equal(("4111", "T1", "99", "T2"), (card.CardNumber, card.TransactionId, bank.AccountNumber, bank.TransactionId));
+            }
+            AssertApproved(request);
+        }
+
+        [Fact]
+        public void RejectsARequestWithoutPayments()
+        {
+            var request = Order(1610);
+            request.Payments = null;
+            Submit(request);
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                Assert.Equal(4, db.Orders.Find(request.OrderId).OrderStatusId);
+                Assert.Equal(0, db.GiftRegistryItems.Single(i => i.GiftRegistryId == request.ShopId).QuantityPurchased);
+            }
+            Assert.Contains(Directory.GetFiles(Mail).Select(File.ReadAllText), m => m.Contains("Failed order 1610"));
+        }
+
+        [Fact]
+        public void SubmitsAnOrderOverSoap()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var app = Program.Build(new[] { "--urls", url, "--ConnectionStrings:TelravexCommerceServer=Data Source=" + TestDatabase.Path, "--Smtp:PickupDirectory=" + Mail });
+            app.StartAsync().GetAwaiter().GetResult();
+            try
+            {
+                var factory = new ChannelFactory<IOrderProcessingService>(new BasicHttpBinding(), new EndpointAddress(url + "/OrderProcessingService.svc"));
+                var request = Order(1620, new Pay.CreditCardPayment { CardNumber = "4111", TransactionId = "T3", Amount = 7 });
+                Submit(request, factory.CreateChannel());
+                factory.Close();
+                AssertApproved(request);
+            }
+            finally
+            {
+                app.StopAsync().GetAwaiter().GetResult();
+            }
+        }
+    }
+}
