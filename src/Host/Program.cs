@@ -4,6 +4,7 @@ namespace Telravex.Acs.Services
     using System.Linq;
     using System.ServiceModel;
     using System.Web.Security;
+    using ErpSystems;
     using Microsoft.AspNetCore.Builder;
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.DependencyInjection;
@@ -24,6 +25,7 @@ namespace Telravex.Acs.Services
             TelravexCommerceServerDataContext.ConnectionString = builder.Configuration.GetConnectionString("TelravexCommerceServer");
             EmailLogic.PickupDirectory = builder.Configuration["Smtp:PickupDirectory"] ?? EmailLogic.PickupDirectory;
             EmailLogic.Host = builder.Configuration["Smtp:Host"];
+            ErpClient.ExportDirectory = builder.Configuration["Erp:ExportDirectory"] ?? ErpClient.ExportDirectory;
             ShippingMethodsLogic.EShipUrl = builder.Configuration["EShip:Url"];
             Roles.Provider = new DataContextRoleProvider();
             using (var db = new TelravexCommerceServerDataContext())
