@@ -5,6 +5,7 @@ using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.AffiliatePrices;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 using Detail = Telravex.Acs.Services.Messages.AffiliatePrices.AffiliatePricesFault.FaultDetail;
 
 namespace Telravex.Acs.Tests
@@ -12,16 +13,6 @@ namespace Telravex.Acs.Tests
     public class AffiliatePriceServiceTests
     {
         private readonly AffiliatePriceService service = new AffiliatePriceService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         private static void Fault(Detail detail, Action call)
         {

@@ -5,6 +5,7 @@ using Telravex.Acs.Dal;
 using Telravex.Acs.Services;
 using Telravex.Acs.Services.Messages.CustomerGroups;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 
 namespace Telravex.Acs.Tests
 {
@@ -16,16 +17,6 @@ namespace Telravex.Acs.Tests
         {
             service.CreateCustomerGroup(new CreateCustomerGroupRequest { ShopId = shopId, Name = name });
             return service.GetCustomerGroups(new GetCustomerGroupsRequest { ShopId = shopId }).CustomerGroups.Single(g => g.Name == name).CustomerGroupId;
-        }
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
         }
 
         [Fact]

@@ -5,22 +5,13 @@ using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.Discounts;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 
 namespace Telravex.Acs.Tests
 {
     public class DiscountServiceTests
     {
         private readonly DiscountService service = new DiscountService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         [Fact]
         public void PricesADepartmentsDiscountPerCurrency()

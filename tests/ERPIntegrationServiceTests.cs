@@ -6,6 +6,7 @@ using Telravex.Acs.Dal;
 using Telravex.Acs.Services;
 using Telravex.Acs.Services.Messages.ERPIntegrations;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 using static Telravex.Acs.Services.Messages.ERPIntegrations.ERPDestination;
 
 namespace Telravex.Acs.Tests
@@ -17,16 +18,6 @@ namespace Telravex.Acs.Tests
         public ERPIntegrationServiceTests()
         {
             ErpClient.ExportDirectory = Path.Combine(Path.GetTempPath(), "acs-erp-" + Guid.NewGuid().ToString("N"));
-        }
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
         }
 
         private static string Exported(string system)

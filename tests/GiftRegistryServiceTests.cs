@@ -6,22 +6,13 @@ using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.GiftRegistries;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 
 namespace Telravex.Acs.Tests
 {
     public class GiftRegistryServiceTests
     {
         private readonly GiftRegistryService service = new GiftRegistryService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         private long Create(long customerId, string name, string registrant)
         {

@@ -17,7 +17,7 @@ namespace Telravex.Acs.Tests
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             var url = "http://127.0.0.1:" + port;
-            var app = Program.Build(new[] { "--urls", url, "--ConnectionStrings:TelravexCommerceServer=Data Source=" + TestDatabase.Path });
+            var app = Program.Build(new[] { "--urls", url, "--ConnectionStrings:TelravexCommerceServer=Data Source=" + TestDatabase.DatabaseFile });
             app.StartAsync().GetAwaiter().GetResult();
             try
             {

@@ -93,7 +93,7 @@ namespace Telravex.Acs.Tests
             listener.Start();
             var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            var app = Program.Build(new[] { "--urls", url, "--ConnectionStrings:TelravexCommerceServer=Data Source=" + TestDatabase.Path, "--Smtp:PickupDirectory=" + Mail });
+            var app = Program.Build(new[] { "--urls", url, "--ConnectionStrings:TelravexCommerceServer=Data Source=" + TestDatabase.DatabaseFile, "--Smtp:PickupDirectory=" + Mail });
             app.StartAsync().GetAwaiter().GetResult();
             try
             {

@@ -8,6 +8,7 @@ using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.Orders;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 using Contact = Telravex.Acs.Dto.Contacts.Contact;
 using Order = Telravex.Acs.Dto.Orders.Order;
 
@@ -16,16 +17,6 @@ namespace Telravex.Acs.Tests
     public class OrderServiceTests
     {
         private readonly OrderService service = new OrderService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         private static long Shop(long shopId)
         {

@@ -8,6 +8,7 @@ using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.ProductPrices;
 using Telravex.Acs.Services.Messages.ProductPrices.Serialisable;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 using Detail = Telravex.Acs.Services.Messages.ProductPrices.ProductPricesFault.FaultDetail;
 
 namespace Telravex.Acs.Tests
@@ -15,16 +16,6 @@ namespace Telravex.Acs.Tests
     public class ProductPriceServiceTests
     {
         private readonly ProductPriceService service = new ProductPriceService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         private static void Fault(Detail detail, Action call)
         {

@@ -8,6 +8,7 @@ using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.Products;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 using Detail = Telravex.Acs.Services.Messages.Products.ProductsFault.FaultDetail;
 using ProductsDto = Telravex.Acs.Dto.Products;
 
@@ -54,16 +55,6 @@ namespace Telravex.Acs.Tests
         private static string Names(ProductsResponse response)
         {
             return string.Join(",", response.Products.Select(p => p.Name));
-        }
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
         }
 
         private static T Ask<T>(long shopId, T request) where T : PagedProductsRequest

@@ -8,6 +8,7 @@ using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.RecurringOrders;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 using Contact = Telravex.Acs.Dto.Contacts.Contact;
 using Item = Telravex.Acs.Dto.Carts.RecurringItem;
 
@@ -16,16 +17,6 @@ namespace Telravex.Acs.Tests
     public class RecurringOrderServiceTests
     {
         private readonly RecurringOrderService service = new RecurringOrderService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         private Item Subscribe(long shopId, bool due = true)
         {

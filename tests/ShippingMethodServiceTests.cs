@@ -5,6 +5,7 @@ using Telravex.Acs.Dal;
 using Telravex.Acs.Services;
 using Telravex.Acs.Services.Messages.ShippingMethods;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 using Detail = Telravex.Acs.Services.Messages.ShippingMethods.ShippingMethodFault.FaultDetail;
 using Price = Telravex.Acs.Dto.ShippingMethods.ShippingMethodPrice;
 
@@ -13,16 +14,6 @@ namespace Telravex.Acs.Tests
     public class ShippingMethodServiceTests
     {
         private readonly ShippingMethodService service = new ShippingMethodService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         private static long Carrier(long shopId, params string[] currencies)
         {

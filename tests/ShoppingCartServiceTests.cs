@@ -7,22 +7,13 @@ using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.Promotions;
 using Telravex.Acs.Services.Messages.ShoppingCarts;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 
 namespace Telravex.Acs.Tests
 {
     public class ShoppingCartServiceTests
     {
         private readonly ShoppingCartService service = new ShoppingCartService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         private static long Item(long cartId, long productId, int quantity)
         {

@@ -5,22 +5,13 @@ using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.WishList;
 using Xunit;
+using static Telravex.Acs.Tests.TestDatabase;
 
 namespace Telravex.Acs.Tests
 {
     public class WishListServiceTests
     {
         private readonly WishListService service = new WishListService();
-
-        private static T Add<T>(T entity) where T : class
-        {
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                db.Add(entity);
-                db.SubmitChanges();
-                return entity;
-            }
-        }
 
         private static SelectedList List(long shopId, long customerId, string type, string name)
         {
