@@ -90,7 +90,12 @@ namespace Telravex.Acs.Tests
             Assert.Equal(1, service.GetProducts(Ask(500, new GetProductsRequest())).TotalCount);
 
             Assert.Equal(500999, service.CreateProductWithId(new CreateProductWithIdRequest { ProductId = 500999, Product = Item(500, "Fixed") }).ProductId);
+            Add(new ProductVariation { ShopId = 500, ProductId = product.Id, TypeName = "Size" });
             service.DeleteProduct(new DeleteProductRequest { ProductId = product.Id });
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                Assert.False(db.ProductVariations.Any(v => v.ProductId == product.Id));
+            }
             Fault(Detail.NotFound, () => service.DeleteProduct(new DeleteProductRequest { ProductId = product.Id }));
             Fault(Detail.NotFound, () => service.UpdateProduct(new UpdateProductRequest { Product = product }));
             Assert.Throws<FaultException<ValidationFault>>(() => service.CreateProduct(new CreateProductRequest()));

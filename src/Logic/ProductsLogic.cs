@@ -45,6 +45,15 @@ namespace Telravex.Acs.Services.Logic
                 db.ProductDigitalDownloads.Where(x => x.ProductId == productId).ExecuteDelete();
                 db.ProductRelations.Where(x => x.ProductId == productId || x.RelatedProductId == productId).ExecuteDelete();
                 db.ProductGroups.Where(x => x.ProductId == productId || x.ChildProductId == productId).ExecuteDelete();
+                var variationIds = db.ProductVariations.Where(x => x.ProductId == productId).Select(x => x.ProductVariationId);
+                db.ProductVariationTranslations.Where(x => variationIds.Contains(x.ProductVariationId)).ExecuteDelete();
+                db.ProductVariationPrices.Where(x => variationIds.Contains(x.ProductVariationId)).ExecuteDelete();
+                db.ProductVariations.Where(x => x.ProductId == productId).ExecuteDelete();
+                db.ProductFieldValues.Where(x => x.ProductId == productId).ExecuteDelete();
+                db.ProductTierPrices.Where(x => x.ProductId == productId).ExecuteDelete();
+                db.AffiliatePrices.Where(x => x.ProductId == productId).ExecuteDelete();
+                db.ProductRecurringProfiles.Where(x => x.ProductId == productId).ExecuteDelete();
+                db.CustomerGroupProducts.Where(x => x.ProductId == productId).ExecuteDelete();
                 db.Products.Remove(product);
                 db.SubmitChanges();
             }
