@@ -82,7 +82,7 @@ namespace Telravex.Acs.Tests
 
             using (var db = new TelravexCommerceServerDataContext())
             {
-                db.OrderDetails.Add(new OrderDetail { OrderId = 1, DiscountId = id });
+                db.OrderDetails.Add(new OrderDetail { DiscountId = id });
                 db.SubmitChanges();
             }
             Assert.Throws<FaultException<DiscountsFault>>(() => service.UpdateCustomerDiscount(new UpdateCustomerDiscountRequest { CustomerId = 250, Discount = discount }));

@@ -48,7 +48,7 @@ namespace Telravex.Acs.Tests
             service.DeletePurchaseDiscount(new DeletePurchaseDiscountRequest { DiscountId = unused });
             Assert.Null(service.GetPurchaseDiscountById(new GetPurchaseDiscountByIdRequest { DiscountId = unused }).Discount);
 
-            Add(new OrderDetail { OrderId = 1, DiscountId = id });
+            Add(new OrderDetail { DiscountId = id });
             Assert.Equal(DiscountsFault.FaultDetail.DiscountInUse, Assert.Throws<FaultException<DiscountsFault>>(() => service.UpdatePurchaseDiscount(new UpdatePurchaseDiscountRequest { Discount = discount })).Detail.Detail);
             Assert.Equal(DiscountsFault.FaultDetail.DiscountInUse, Assert.Throws<FaultException<DiscountsFault>>(() => service.DeletePurchaseDiscount(new DeletePurchaseDiscountRequest { DiscountId = id })).Detail.Detail);
             Assert.Equal(id, service.ReadAllPurchaseDiscounts(new ReadAllPurchaseDiscountsRequest { ShopId = 1052 }).Discounts.Single().DiscountId);

@@ -1,8 +1,16 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
 using System.ServiceModel;
+using System.Text;
+using System.Xml.Linq;
+using Telravex.Acs.Dto;
 using Telravex.Acs.Services;
 using Telravex.Acs.Services.Messages.Carriers;
+using Telravex.Acs.Services.Messages.Users;
 using Xunit;
 
 namespace Telravex.Acs.Tests
@@ -10,7 +18,7 @@ namespace Telravex.Acs.Tests
     public class HostTests
     {
         [Fact]
-        public void ServesCarrierServiceOverSoap()
+        public void ServesCarrierServiceOverSoapAsItsWsdlDescribes()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -28,6 +36,21 @@ namespace Telravex.Acs.Tests
                 Assert.Equal(id, client.GetCarrier(new GetCarrierRequest { CarrierId = id }).Carrier.CarrierId);
                 Assert.Throws<FaultException>(() => client.CreateCarrier(new CreateCarrierRequest { ShopId = 30 }));
                 factory.Close();
+
+                using (var http = new HttpClient())
+                {
+                    foreach (var (service, sample) in new (string, object)[] { ("ProductService", new Dto.Products.Product()), ("UserService", new ResetPasswordAsAdminRequest { TokenValues = new List<TokenValue> { new TokenValue() } }) })
+                    {
+                        var wsdl = http.GetStringAsync(url + "/" + service + ".svc?wsdl").GetAwaiter().GetResult();
+                        var written = new MemoryStream();
+                        new DataContractSerializer(sample.GetType()).WriteObject(written, sample);
+                        foreach (var element in XDocument.Parse(Encoding.UTF8.GetString(written.ToArray())).Root.DescendantsAndSelf())
+                        {
+                            Assert.Contains("name=\"" + element.Name.LocalName + "\"", wsdl);
+                            Assert.Contains("\"" + element.Name.NamespaceName + "\"", wsdl);
+                        }
+                    }
+                }
             }
             finally
             {

@@ -59,7 +59,7 @@ namespace Telravex.Acs.Tests
 
             using (var db = new TelravexCommerceServerDataContext())
             {
-                db.OrderDetails.Add(new OrderDetail { OrderId = 1, DiscountId = id });
+                db.OrderDetails.Add(new OrderDetail { DiscountId = id });
                 db.SubmitChanges();
             }
             var fault = Assert.Throws<FaultException<DiscountsFault>>(() => service.ManufacturerUpdateDiscount(new ManufacturerUpdateDiscountRequest { ManufacturerId = maker, Discount = discount }));

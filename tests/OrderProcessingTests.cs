@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using Telravex.Acs.Dal;
+using Telravex.Acs.Dto;
 using Telravex.Acs.Services;
 using Telravex.Acs.Services.Messages.OrderProcessing;
 using Xunit;
@@ -32,7 +33,7 @@ namespace Telravex.Acs.Tests
                 return new SubmitOrderRequest
                 {
                     ShopId = shopId, OrderId = order.OrderId, Payments = payments.ToList(), PaymentSuccessEmailTemplate = "Paid", PaymentErrorEmailTemplate = "Failed",
-                    EmailTemplateTokenValues = new Dictionary<string, string> { { "EmailAddress", "buyer@x.test" }, { "No", shopId.ToString() } }
+                    EmailTemplateTokenValues = new List<TokenValue> { new TokenValue { Key = "EmailAddress", Value = "buyer@x.test" }, new TokenValue { Key = "No", Value = shopId.ToString() } }
                 };
             }
         }

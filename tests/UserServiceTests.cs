@@ -5,6 +5,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.Text.RegularExpressions;
 using Telravex.Acs.Dal;
+using Telravex.Acs.Dto;
 using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.Users;
@@ -66,12 +67,12 @@ namespace Telravex.Acs.Tests
             AddUser(402, "usr402", "old", true, "Rex");
             AddTemplate(402, "Reset402", "Hello [Name], your new password is [NewPassword].");
             AddTemplate(402, "NoToken402", "Hello [Name].");
-            var tokens = new Dictionary<string, string> { { "Name", "Ann" }, { "EmailAddress", "ann@example.com" } };
+            var tokens = new List<TokenValue> { new TokenValue { Key = "Name", Value = "Ann" }, new TokenValue { Key = "EmailAddress", Value = "ann@example.com" } };
 
             Assert.Equal(UsersFault.FaultDetail.WrongAnswer, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Tom", EmailTemplateName = "Reset402", TokenValues = tokens })));
             Assert.Equal(UsersFault.FaultDetail.WrongCredentials, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "nobody402", Answer = "Rex", EmailTemplateName = "Reset402", TokenValues = tokens })));
             Assert.Equal(UsersFault.FaultDetail.MissingTokenNewPassword, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Rex", EmailTemplateName = "NoToken402", TokenValues = tokens })));
-            Assert.Equal(UsersFault.FaultDetail.InvalidEmailAddress, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Rex", EmailTemplateName = "Reset402", TokenValues = new Dictionary<string, string> { { "EmailAddress", "not an address" } } })));
+            Assert.Equal(UsersFault.FaultDetail.InvalidEmailAddress, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Rex", EmailTemplateName = "Reset402", TokenValues = new List<TokenValue> { new TokenValue { Key = "EmailAddress", Value = "not an address" } } })));
             Assert.False(Directory.Exists(mail));
 
             service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Rex", EmailTemplateName = "Reset402", TokenValues = tokens });

@@ -1,8 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoAffiliates, ClrNamespace = "Telravex.Acs.Dto.Affiliates")]
-
 namespace Telravex.Acs.Dto.Affiliates
 {
     using System.ComponentModel.DataAnnotations;

@@ -1,8 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDto, ClrNamespace = "Telravex.Acs.Dto")]
-
 namespace Telravex.Acs.Dto
 {
     public class SearchParameters
@@ -14,6 +9,12 @@ namespace Telravex.Acs.Dto
         public string ModelNumber { get; set; }
         public int PageNumber { get; set; }
         public int RowsPerPage { get; set; }
+    }
+
+    public class TokenValue
+    {
+        public string Key { get; set; }
+        public string Value { get; set; }
     }
 
     public enum ProductOrdering { Default, Name, NameDescending, Price, PriceDescending, Newest }

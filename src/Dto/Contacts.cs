@@ -1,8 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoContacts, ClrNamespace = "Telravex.Acs.Dto.Contacts")]
-
 namespace Telravex.Acs.Dto.Contacts
 {
     using System.ComponentModel.DataAnnotations;

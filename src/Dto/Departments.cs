@@ -1,8 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoDepartments, ClrNamespace = "Telravex.Acs.Dto.Departments")]
-
 namespace Telravex.Acs.Dto.Departments
 {
     public class Department

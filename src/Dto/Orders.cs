@@ -1,8 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoOrders, ClrNamespace = "Telravex.Acs.Dto.Orders")]
-
 namespace Telravex.Acs.Dto.Orders
 {
     using System;

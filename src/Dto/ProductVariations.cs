@@ -1,9 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoProductVariations, ClrNamespace = "Telravex.Acs.Dto.ProductVariations")]
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoProductVariationPrices, ClrNamespace = "Telravex.Acs.Dto.ProductVariationPrices")]
-
 namespace Telravex.Acs.Dto.ProductVariations
 {
     using System.Collections.Generic;

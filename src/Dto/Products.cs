@@ -1,8 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoProducts, ClrNamespace = "Telravex.Acs.Dto.Products")]
-
 namespace Telravex.Acs.Dto.Products
 {
     using System;

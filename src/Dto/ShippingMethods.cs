@@ -1,8 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoShippingMethods, ClrNamespace = "Telravex.Acs.Dto.ShippingMethods")]
-
 namespace Telravex.Acs.Dto.ShippingMethods
 {
     using System.Collections.Generic;

@@ -1,8 +1,3 @@
-using System.Runtime.Serialization;
-using Telravex.Acs.EntityServices;
-
-[assembly: ContractNamespace(Namespaces.EntityServicesDtoShoppingCarts, ClrNamespace = "Telravex.Acs.Dto.ShoppingCarts")]
-
 namespace Telravex.Acs.Dto.ShoppingCarts
 {
     using System.Collections.Generic;

@@ -72,7 +72,7 @@ namespace Telravex.Acs.Services
                 {
                     throw new MissingTokenNewPasswordException();
                 }
-                var tokens = new Dictionary<string, string>(request.TokenValues ?? new Dictionary<string, string>());
+                var tokens = request.TokenValues?.ToDictionary(t => t.Key, t => t.Value) ?? new Dictionary<string, string>();
                 if (!tokens.TryGetValue("EmailAddress", out var email) || string.IsNullOrEmpty(email))
                 {
                     tokens["EmailAddress"] = user.Email;

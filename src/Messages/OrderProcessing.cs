@@ -2,6 +2,7 @@ namespace Telravex.Acs.Services.Messages.OrderProcessing
 {
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations;
+    using Telravex.Acs.Dto;
     using Telravex.Acs.Dto.OrderProcessing;
 
     public class SubmitOrderRequest
@@ -11,7 +12,7 @@ namespace Telravex.Acs.Services.Messages.OrderProcessing
         public List<Payment> Payments { get; set; }
         public string PaymentSuccessEmailTemplate { get; set; }
         public string PaymentErrorEmailTemplate { get; set; }
-        public Dictionary<string, string> EmailTemplateTokenValues { get; set; }
+        public List<TokenValue> EmailTemplateTokenValues { get; set; }
     }
 
     public class SubmitOrderResponse

@@ -3,6 +3,7 @@ namespace Telravex.Acs.Services.Messages.Users
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations;
     using Telravex.Acs.Dal;
+    using Telravex.Acs.Dto;
 
     public class GetSecretQuestionByUserNameRequest
     {
@@ -35,7 +36,7 @@ namespace Telravex.Acs.Services.Messages.Users
         public string Answer { get; set; }
         public string Role { get; set; }
         [Required] public string EmailTemplateName { get; set; }
-        public Dictionary<string, string> TokenValues { get; set; }
+        public List<TokenValue> TokenValues { get; set; }
     }
 
     public class ResetPasswordAsAdminRequest
@@ -44,7 +45,7 @@ namespace Telravex.Acs.Services.Messages.Users
         [Required] public string UserName { get; set; }
         public string Role { get; set; }
         [Required] public string EmailTemplateName { get; set; }
-        public Dictionary<string, string> TokenValues { get; set; }
+        public List<TokenValue> TokenValues { get; set; }
     }
 
     public class ResetPasswordResponse

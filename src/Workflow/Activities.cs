@@ -4,6 +4,7 @@ namespace Telravex.Workflow.Activities
     using System.Linq;
     using System.Workflow.ComponentModel;
     using Telravex.Acs.Dal;
+    using Telravex.Acs.Dto;
     using Telravex.Acs.Services;
     using Dto = Telravex.Acs.Dto.OrderProcessing;
 
@@ -66,11 +67,11 @@ namespace Telravex.Workflow.Activities
     {
         public static readonly DependencyProperty EmailTemplateProperty = DependencyProperty.Register("EmailTemplate", typeof(string), typeof(SendEmailActivity));
         public static readonly DependencyProperty ShopIdProperty = DependencyProperty.Register("ShopId", typeof(long), typeof(SendEmailActivity));
-        public static readonly DependencyProperty TokenValuesProperty = DependencyProperty.Register("TokenValues", typeof(Dictionary<string, string>), typeof(SendEmailActivity));
+        public static readonly DependencyProperty TokenValuesProperty = DependencyProperty.Register("TokenValues", typeof(List<TokenValue>), typeof(SendEmailActivity));
 
         protected override void Execute()
         {
-            EmailLogic.Send((long)GetValue(ShopIdProperty), (string)GetValue(EmailTemplateProperty), (Dictionary<string, string>)GetValue(TokenValuesProperty));
+            EmailLogic.Send((long)GetValue(ShopIdProperty), (string)GetValue(EmailTemplateProperty), ((List<TokenValue>)GetValue(TokenValuesProperty)).ToDictionary(t => t.Key, t => t.Value));
         }
     }
 }
