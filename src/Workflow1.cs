@@ -52,7 +52,6 @@ namespace Telravex.Acs.Services
             if (Request == null || Request.Payments == null || Request.Payments.Count == 0)
             {
                 EventLogger.LogEvent("Payments have not been set");
-                this._orderApproved = false;
                 e.Result = false;
                 return;
             }

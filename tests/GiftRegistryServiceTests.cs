@@ -5,6 +5,7 @@ using Telravex.Acs.Dal;
 using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.GiftRegistries;
+using Telravex.Acs.Services.Messages.Orders;
 using Xunit;
 using static Telravex.Acs.Tests.TestDatabase;
 
@@ -54,14 +55,17 @@ namespace Telravex.Acs.Tests
         {
             var id = Create(Add(new Customer { ShopId = 1233 }).CustomerId, "List", null);
             var item = service.AddGiftRegistryItem(new AddGiftRegistryItemRequest { GiftRegistryId = id, ProductId = 6, QuantityRequested = 2 }).GiftRegistryItemId;
-            var order = Add(new Order { ShopId = 1233, CurrencyId = 1, OrderStatusId = 1, DateCreated = DateTime.Now }).OrderId;
-            Add(new OrderDetail { OrderId = order, ProductId = 6, Quantity = 1, GiftRegistryItemId = item });
+            Add(new Currency { ShopId = 1233, Code = "USD" });
+            var cart = Add(new SelectedList { ShopId = 1233, ListType = SelectedList.ShoppingCart }).SelectedListId;
+            var line = Add(new SelectedItem { SelectedListId = cart, ProductId = 6, Quantity = 1 }).SelectedItemId;
+            var other = Add(new SelectedItem { SelectedListId = cart, ProductId = 7, Quantity = 1 }).SelectedItemId;
             Add(new OrderDetail { OrderId = Add(new Order { ShopId = 1233, CurrencyId = 1, OrderStatusId = 1 }).OrderId, ProductId = 6, Quantity = 1 });
 
-            service.AddGiftRegistryItemNote(new AddGiftRegistryItemNoteRequest { SelectedItemId = 70, GiftRegistryItemId = item, Note = "Congrats" });
-            service.AddGiftRegistryItemNote(new AddGiftRegistryItemNoteRequest { SelectedItemId = 70, GiftRegistryItemId = item, Note = "Enjoy" });
-            Assert.Equal("Enjoy", service.GetGiftRegistryItemNote(new GetGiftRegistryItemNoteRequest { SelectedItemId = 70, GiftRegistryItemId = item }).Note);
-            Assert.Null(service.GetGiftRegistryItemNote(new GetGiftRegistryItemNoteRequest { SelectedItemId = 71, GiftRegistryItemId = item }).Note);
+            service.AddGiftRegistryItemNote(new AddGiftRegistryItemNoteRequest { SelectedItemId = line, GiftRegistryItemId = item, Note = "Congrats" });
+            service.AddGiftRegistryItemNote(new AddGiftRegistryItemNoteRequest { SelectedItemId = line, GiftRegistryItemId = item, Note = "Enjoy" });
+            Assert.Equal("Enjoy", service.GetGiftRegistryItemNote(new GetGiftRegistryItemNoteRequest { SelectedItemId = line, GiftRegistryItemId = item }).Note);
+            Assert.Null(service.GetGiftRegistryItemNote(new GetGiftRegistryItemNoteRequest { SelectedItemId = other, GiftRegistryItemId = item }).Note);
+            var order = new OrderService().CreateOrder(new CreateOrderRequest { Order = new Dto.Orders.Order { ShopId = 1233, ShoppingCartId = cart, CurrencyCode = "USD" } }).OrderId;
             Assert.Equal(order, Assert.Single(service.GetOrdersByGiftRegistryItem(new GetOrdersByGiftRegistryItemRequest { GiftRegistryItemId = item }).Orders).OrderId);
         }
     }

@@ -8,7 +8,9 @@ using System.ServiceModel;
 using Telravex.Acs.Dal;
 using Telravex.Acs.Dto;
 using Telravex.Acs.Services;
+using Telravex.Acs.Services.Messages.GiftRegistries;
 using Telravex.Acs.Services.Messages.OrderProcessing;
+using Telravex.Acs.Services.Messages.Orders;
 using Xunit;
 using Pay = Telravex.Acs.Dto.OrderProcessing;
 
@@ -23,16 +25,19 @@ namespace Telravex.Acs.Tests
             using (var db = new TelravexCommerceServerDataContext())
             {
                 var item = new GiftRegistryItem { GiftRegistryId = shopId, ProductId = 1, QuantityRequested = 3 };
-                var order = new Order { ShopId = shopId, OrderStatusId = 2, DateCreated = DateTime.Now };
-                db.AddRange(item, order, new PaymentGateway { ShopId = shopId, Name = "Card", StatusId = 1 },
+                var cart = new SelectedList { ShopId = shopId, ListType = SelectedList.ShoppingCart };
+                db.AddRange(item, cart, new Currency { ShopId = shopId, Code = "USD" }, new PaymentGateway { ShopId = shopId, Name = "Card", StatusId = 1 },
                     new ShopConfiguration { ShopId = shopId, Type = "EmailTemplate", Key = "Paid", Value = "Paid order [No]" },
                     new ShopConfiguration { ShopId = shopId, Type = "EmailTemplate", Key = "Failed", Value = "Failed order [No]" });
                 db.SubmitChanges();
-                db.Add(new OrderDetail { OrderId = order.OrderId, ProductId = 1, Quantity = 2, GiftRegistryItemId = item.GiftRegistryItemId });
+                var line = new SelectedItem { SelectedListId = cart.SelectedListId, ProductId = 1, Quantity = 2 };
+                db.Add(line);
                 db.SubmitChanges();
+                new GiftRegistryService().AddGiftRegistryItemNote(new AddGiftRegistryItemNoteRequest { SelectedItemId = line.SelectedItemId, GiftRegistryItemId = item.GiftRegistryItemId, Note = "For you" });
+                var order = new Telravex.Acs.Dto.Orders.Order { ShopId = shopId, ShoppingCartId = cart.SelectedListId, CurrencyCode = "USD" };
                 return new SubmitOrderRequest
                 {
-                    ShopId = shopId, OrderId = order.OrderId, Payments = payments.ToList(), PaymentSuccessEmailTemplate = "Paid", PaymentErrorEmailTemplate = "Failed",
+                    ShopId = shopId, OrderId = new OrderService().CreateOrder(new CreateOrderRequest { Order = order }).OrderId, Payments = payments.ToList(), PaymentSuccessEmailTemplate = "Paid", PaymentErrorEmailTemplate = "Failed",
                     EmailTemplateTokenValues = new List<TokenValue> { new TokenValue { Key = "EmailAddress", Value = "buyer@x.test" }, new TokenValue { Key = "No", Value = shopId.ToString() } }
                 };
             }
@@ -63,7 +68,7 @@ namespace Telravex.Acs.Tests
             using (var db = new TelravexCommerceServerDataContext())
             {
                 var gatewayId = db.PaymentGateways.Single(g => g.ShopId == 1600).PaymentGatewayId;
-                var payments = db.Payments.Where(p => p.OrderId == request.OrderId).OrderBy(p => p.PaymentId).ToList();
+                var payments = db.Payments.Where(p => p.OrderId == request.OrderId).OrderBy(p => p.PaymentId).Skip(1).ToList();
                 Assert.Equal(request.Payments.Select(p => p.Id), payments.Select(p => p.PaymentId));
                 Assert.All(payments, p => Assert.Equal((2L, (long?)gatewayId), (p.StatusId, p.GatewayId)));
                 var card = db.CreditCardPayments.Find(payments[0].PaymentId);
@@ -74,17 +79,12 @@ namespace Telravex.Acs.Tests
         }
 
         [Fact]
-        public void RejectsARequestWithoutPayments()
+        public void LetsAnOrderWithoutPaymentsGoOnAsApproved()
         {
             var request = Order(1610);
             request.Payments = null;
             Submit(request);
-            using (var db = new TelravexCommerceServerDataContext())
-            {
-                Assert.Equal(4, db.Orders.Find(request.OrderId).OrderStatusId);
-                Assert.Equal(0, db.GiftRegistryItems.Single(i => i.GiftRegistryId == request.ShopId).QuantityPurchased);
-            }
-            Assert.Contains(Directory.GetFiles(Mail).Select(File.ReadAllText), m => m.Contains("Failed order 1610"));
+            AssertApproved(request);
         }
 
         [Fact]

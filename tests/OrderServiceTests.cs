@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
@@ -7,6 +8,7 @@ using Telravex.Acs.Dto.Orders;
 using Telravex.Acs.Services;
 using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.Orders;
+using Telravex.Acs.Services.Messages.ShippingMethods;
 using Xunit;
 using static Telravex.Acs.Tests.TestDatabase;
 using Contact = Telravex.Acs.Dto.Contacts.Contact;
@@ -50,10 +52,18 @@ namespace Telravex.Acs.Tests
             service.UpdateOrder(new UpdateOrderRequest { OrderId = second, Notes = "gift", OrderStatus = "Shipped" });
             var orders = service.GetOrders(new GetOrdersRequest { CustomerId = 1300, ShopId = 1300 }).Orders;
             Assert.Equal(new[] { (second, 10m, "Shipped"), (first, 20m, "New") }, orders.Select(o => (o.Id, o.OrderAmount, o.OrderStatus)));
-            Add(new Shipment { OrderId = second, TrackingNumber = "TRK1300" });
+            var shipping = new ShippingMethodService();
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                var saved = new ShippingLabel { TrackingNumber = "1Z999AA10123456784" };
+                shipping.SaveShippingLabelsByShipment(new SaveShipLabelsByShipmentRequest { ShipmentId = db.Shipments.Single(s => s.OrderId == second).ShipmentId, ShippingLabels = new List<ShippingLabel> { saved } });
+                var created = new GeteShipLabelsByShipmentFromeShipRequest { ShipmentId = db.Shipments.Single(s => s.OrderId == first).ShipmentId, ServiceName = "eShip Ground" };
+                var trackingNumber = shipping.GetShippingLabelFromeShip(created).ShippingLabels.Single().TrackingNumber;
+                Assert.Equal(first, service.GetOrdersBySearch(new GetOrdersBySearchRequest { ShopId = 1300, TrackingNumber = trackingNumber }).Orders.Single().Id);
+            }
             var found = service.GetOrdersBySearch(new GetOrdersBySearchRequest { ShopId = 1300, BillingLastName = "Smi" }).Orders.Single();
             Assert.Equal((first, "USD", "Ann Smith"), (found.Id, found.OrderCurrency, found.CustomerName));
-            var search = new GetOrdersBySearchRequest { ShopId = 1300, TrackingNumber = "TRK1300", OrderStatusName = "Shipped", EmailAddress = "Jones@x.test" };
+            var search = new GetOrdersBySearchRequest { ShopId = 1300, TrackingNumber = "1Z999AA10123456784", OrderStatusName = "Shipped", EmailAddress = "Jones@x.test" };
             Assert.Equal(second, service.GetOrdersBySearch(search).Orders.Single().Id);
             search = new GetOrdersBySearchRequest { ShopId = 1300, ProductName = "amp", SortOrder = "DESC", PageNumber = 2, RowsPerPage = 1 };
             var page = service.GetOrdersBySearch(search);

@@ -92,7 +92,7 @@ namespace Telravex.Acs.Dal
             }
             if (!string.IsNullOrEmpty(trackingNumber))
             {
-                orders = orders.Where(o => Shipments.Any(s => s.OrderId == o.OrderId && s.TrackingNumber == trackingNumber));
+                orders = orders.Where(o => Shipments.Any(s => s.OrderId == o.OrderId && (s.TrackingNumber == trackingNumber || ShippingLabels.Any(l => l.ShipmentId == s.ShipmentId && l.TrackingNumber == trackingNumber))));
             }
             if (!string.IsNullOrEmpty(orderStatusName))
             {

@@ -45,6 +45,7 @@ namespace Telravex.Acs.Services
                     ProductId = l.ProductId,
                     Quantity = l.Quantity,
                     Price = l.UnitPrice,
+                    GiftRegistryItemId = db.GiftRegistryItemNotes.Where(n => n.SelectedItemId == l.LineItemId).Select(n => (long?)n.GiftRegistryItemId).FirstOrDefault(),
                     AvailableDownloads = db.ProductDigitalDownloads.Where(d => d.ProductId == l.ProductId).Select(d => d.MaxDownloads).FirstOrDefault() ?? 0
                 }).ToList());
                 RecurringOrdersLogic.AddRecurringItems(db, row, lines);

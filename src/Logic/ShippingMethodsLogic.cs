@@ -106,10 +106,10 @@ namespace Telravex.Acs.EntityServices.Logic
             {
                 var shipment = db.Shipments.Find(request.ShipmentId) ?? throw Fault(Detail.ShipmentNotFound);
                 var label = new EShipClient(EShipUrl).CreateLabel(request.ServiceName, shipment.OrderId, shipment.ShipmentId, shipment.ShippingContactId);
-                return new GeteShipLabelsByShipmentFromeShipResponse
-                {
-                    ShippingLabels = new List<ShippingLabel> { new ShippingLabel { ShipmentId = shipment.ShipmentId, LabelId = label.LabelId, TrackingNumber = label.TrackingNumber, Label = label.Label } }
-                };
+                var stored = new ShippingLabel { ShipmentId = shipment.ShipmentId, LabelId = label.LabelId, TrackingNumber = label.TrackingNumber, Label = label.Label };
+                db.ShippingLabels.Add(stored);
+                db.SubmitChanges();
+                return new GeteShipLabelsByShipmentFromeShipResponse { ShippingLabels = new List<ShippingLabel> { stored } };
             }
         }
 
