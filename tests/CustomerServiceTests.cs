@@ -40,6 +40,10 @@ namespace Telravex.Acs.Tests
             customer.LastName = "Park";
             service.UpdateCustomer(new UpdateCustomerRequest { Customer = customer });
             Assert.Equal("Park", service.GetCustomerById(new GetCustomerByIdRequest { CustomerId = id }).Customer.LastName);
+            Create(200, "bob200", "Stone");
+            customer.UserName = "bob200";
+            Assert.Throws<FaultException<UnexpectedFault>>(() => service.UpdateCustomer(new UpdateCustomerRequest { Customer = customer }));
+            Assert.Single(service.GetCustomersBySearch(new GetCustomersBySearchRequest { ShopId = 200, SearchTerm = "bob200" }).Customers);
 
             service.DeleteCustomer(new DeleteCustomerRequest { CustomerId = id });
             var fault = Assert.Throws<FaultException<CustomersFault>>(() => service.DeleteCustomer(new DeleteCustomerRequest { CustomerId = id }));

@@ -42,7 +42,7 @@ namespace Telravex.Acs.Tests
             Create(652, "Beta Audio");
             Create(652, "Gamma Video");
 
-            var response = service.ManufacturerReadPagedBySearch(new ManufacturerReadPagedBySearchRequest { ShopId = 652, SearchTerm = "Audio", PageNumber = 2, RowsPerPage = 1 });
+            var response = service.ManufacturerReadPagedBySearch(new ManufacturerReadPagedBySearchRequest { ShopId = 652, SearchTerm = "aUDIO", PageNumber = 2, RowsPerPage = 1 });
             Assert.Equal(2, response.TotalRowCount);
             Assert.Equal("Beta Audio", Assert.Single(response.Manufacturers).Name);
         }

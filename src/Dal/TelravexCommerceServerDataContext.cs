@@ -1,5 +1,7 @@
 namespace Telravex.Acs.Dal
 {
+    using System;
+    using Microsoft.Data.Sqlite;
     using Microsoft.EntityFrameworkCore;
 
     public partial class TelravexCommerceServerDataContext : DbContext
@@ -17,11 +19,14 @@ namespace Telravex.Acs.Dal
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            optionsBuilder.UseSqlite(ConnectionString);
+            var connection = new SqliteConnection(ConnectionString);
+            connection.CreateFunction("instr", (string text, string term) => text == null || term == null ? (int?)null : text.IndexOf(term, StringComparison.OrdinalIgnoreCase) + 1, true);
+            optionsBuilder.UseSqlite(connection, true);
         }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
+            modelBuilder.Entity<User>().HasIndex(u => new { u.ShopId, u.UserName }).IsUnique();
             modelBuilder.Entity<Payment>().HasOne(p => p.GenericPayment).WithOne().HasForeignKey<GenericPayment>(g => g.PaymentId);
             modelBuilder.Entity<OrderStatus>().HasData(
                 new OrderStatus { OrderStatusId = 1, StatusName = "New" },
