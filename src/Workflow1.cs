@@ -4,6 +4,7 @@ using System.Web;
 using System.Workflow.Activities;
 using System.Workflow.ComponentModel;
 using Telravex.Acs.Dal;
+using Telravex.Acs.Logic;
 using Telravex.Acs.Services.Messages.OrderProcessing;
 using Telravex.Exceptions;
 using Telravex.Extensions;
@@ -72,8 +73,8 @@ namespace Telravex.Acs.Services
                 if (payment.GetType() == typeof(CreditCardPaymentDto) ||
                     payment.GetType() == typeof(BankPaymentDto))
                 {
-                    this._paymentApproved = true;
-                    authorizationCode = gateway.AuthorizationCode;
+                    this._paymentApproved = gateway != null && gateway.ProcessPayment(payment, this.Request.OrderId, PaymentProcessingLogic.GetCurrency(this.Request.OrderId), "AUTH_CAPTURE");
+                    authorizationCode = gateway?.AuthorizationCode;
                     transactionId = payment.TransactionId;
                 }
                 if (typeof(CreditCardPaymentDto) == payment.GetType())

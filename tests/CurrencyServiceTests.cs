@@ -28,15 +28,18 @@ namespace Telravex.Acs.Tests
         }
 
         [Fact]
-        public void UpdateKeepsACodeThatAnotherCurrencyHolds()
+        public void UpdateRefusesACodeThatAnotherCurrencyOfTheShopHolds()
         {
             var usd = service.CreateCurrency(new CreateCurrencyRequest { ShopId = 21, Code = "XUS" }).CurrencyId;
             var eur = service.CreateCurrency(new CreateCurrencyRequest { ShopId = 21, Code = "XEU" }).CurrencyId;
+            var other = service.CreateCurrency(new CreateCurrencyRequest { ShopId = 23, Code = "XEU" }).CurrencyId;
 
-            service.UpdateCurrency(new UpdateCurrencyRequest { Id = eur, Code = "XUS", Description = "taken" });
+            Assert.Throws<FaultException<ValidationFault>>(() => service.UpdateCurrency(new UpdateCurrencyRequest { Id = eur, Code = "XUS", Description = "taken" }));
+            service.UpdateCurrency(new UpdateCurrencyRequest { Id = other, Code = "XUS" });
 
-            Assert.Equal(eur, service.GetCurrencyIdByCode(new CreateCurrencyRequest { Code = "XEU" }).CurrencyId);
-            Assert.Equal(usd, service.GetCurrencyIdByCode(new CreateCurrencyRequest { Code = "XUS" }).CurrencyId);
+            Assert.Equal(eur, service.GetCurrencyIdByCode(new CreateCurrencyRequest { ShopId = 21, Code = "XEU" }).CurrencyId);
+            Assert.Equal(usd, service.GetCurrencyIdByCode(new CreateCurrencyRequest { ShopId = 21, Code = "XUS" }).CurrencyId);
+            Assert.Equal(other, service.GetCurrencyIdByCode(new CreateCurrencyRequest { ShopId = 23, Code = "XUS" }).CurrencyId);
         }
 
         [Fact]

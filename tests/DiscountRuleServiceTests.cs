@@ -59,6 +59,9 @@ namespace Telravex.Acs.Tests
             Assert.Equal(15, read.Discount.Percentage);
             Assert.Equal(3, Assert.Single(read.Discount.Prices).Amount);
             Assert.Equal("Kop", Assert.Single(read.DiscountRuleItems).ProductName);
+            rule.DiscountRuleItems.Add(new RuleItem { ProductId = mug, Quantity = 1 });
+            Assert.StartsWith("You can have only one rule item", service.UpdateDiscountRule(new UpdateDiscountRuleRequest { DiscountRule = rule }).Message);
+            Assert.Single(service.GetDiscountRule(new GetDiscountRuleRequest { DiscountRuleId = id }).DiscountRule.DiscountRuleItems);
             Assert.Equal(id, Assert.Single(service.GetDiscountRulesByShop(new GetDiscountRulesByShopRequest { ShopId = 1080 }).DiscountRules).Id);
 
             service.DeleteDiscountRule(new DeleteDiscountRuleRequest { DiscountRuleId = id });

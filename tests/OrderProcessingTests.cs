@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using CardProcessing;
 using Telravex.Acs.Dal;
 using Telravex.Acs.Dto;
 using Telravex.Acs.Services;
@@ -43,11 +44,19 @@ namespace Telravex.Acs.Tests
             }
         }
 
-        private static void Submit(SubmitOrderRequest request, IOrderProcessingService service = null)
+        private static void Submit(SubmitOrderRequest request, IOrderProcessingService service = null, bool approve = true)
         {
             EmailLogic.PickupDirectory = Mail;
             service = service ?? (IOrderProcessingService)WorkflowServiceHost.CreateService(typeof(OrderProcessingService), typeof(IOrderProcessingService));
-            Assert.NotNull(service.SubmitOrder(request.OrderId, request));
+            CardProcessor.Approve = approve;
+            try
+            {
+                Assert.NotNull(service.SubmitOrder(request.OrderId, request));
+            }
+            finally
+            {
+                CardProcessor.Approve = false;
+            }
         }
 
         private static void AssertApproved(SubmitOrderRequest request)
@@ -76,6 +85,25 @@ namespace Telravex.Acs.Tests
                 Assert.Equal(("4111", "T1", "99", "T2"), (card.CardNumber, card.TransactionId, bank.AccountNumber, bank.TransactionId));
             }
             AssertApproved(request);
+        }
+
+        [Fact]
+        public void RejectsAnOrderWhosePaymentIsDeclinedOrHasNoActiveGateway()
+        {
+            var declined = Order(1630, new Pay.CreditCardPayment { CardNumber = "4111", Amount = 10 });
+            Submit(declined, approve: false);
+            var noGateway = Order(1640, new Pay.BankPayment { AccountNumber = "99", Amount = 5 });
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                db.PaymentGateways.Single(g => g.ShopId == 1640).StatusId = 2;
+                db.SubmitChanges();
+            }
+            Submit(noGateway);
+            using (var db = new TelravexCommerceServerDataContext())
+            {
+                Assert.All(new[] { declined, noGateway }, r => Assert.Equal((4L, 3L), (db.Orders.Find(r.OrderId).OrderStatusId, db.Payments.Find(r.Payments[0].Id).StatusId)));
+            }
+            Assert.Contains(Directory.GetFiles(Mail).Select(File.ReadAllText), m => m.Contains("Failed order 1630"));
         }
 
         [Fact]

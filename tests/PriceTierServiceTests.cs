@@ -22,7 +22,7 @@ namespace Telravex.Acs.Tests
             service.CreatePriceTier(new CreatePriceTierRequest { ShopId = 800, Name = "Gold" });
             service.CreatePriceTier(new CreatePriceTierRequest { ShopId = 800, Name = "Silver" });
             service.CreatePriceTier(new CreatePriceTierRequest { ShopId = 801, Name = "Silver" });
-            service.CreatePriceTier(new CreatePriceTierRequest { ShopId = 800 });
+            Assert.Throws<FaultException<ValidationFault>>(() => service.CreatePriceTier(new CreatePriceTierRequest { ShopId = 800 }));
             Assert.Equal("Gold,Silver", Names(800));
 
             var silver = service.GetAllPriceTiers(new GetAllPriceTiersRequest { ShopId = 800 }).PriceTiers.Single(t => t.Name == "Silver").Id;

@@ -240,7 +240,7 @@ namespace Telravex.Acs.Tests
         }
 
         [Fact]
-        public void PredictiveSearchStopsAtTwentyOneNames()
+        public void PredictiveSearchStopsAtTwentyNames()
         {
             AddShop(508);
             for (var i = 10; i < 35; i++)
@@ -249,8 +249,8 @@ namespace Telravex.Acs.Tests
             }
             Create(Item(508, "Gadget"));
             var results = service.GetPredictiveSearchResults(new GetPredictiveSearchResultsRequest { ShopId = 508, LanguageLocalization = "en-US", SearchTerm = "wid" }).Results;
-            Assert.Equal(21, results.Count);
-            Assert.Equal(("Widget 10", "Widget 30"), (results.First(), results.Last()));
+            Assert.Equal(20, results.Count);
+            Assert.Equal(("Widget 10", "Widget 29"), (results.First(), results.Last()));
         }
     }
 }

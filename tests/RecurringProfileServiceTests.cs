@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using Telravex.Acs.Services;
+using Telravex.Acs.Services.Faults;
 using Telravex.Acs.Services.Messages.RecurringProfiles;
 using Xunit;
 using Profile = Telravex.Acs.Dto.RecurringProfiles.RecurringProfile;
@@ -28,7 +29,7 @@ namespace Telravex.Acs.Tests
         {
             var id = Create(1500, "Monthly", 1);
             Create(1500, "Quarterly", 3);
-            service.CreateRecurringProfile(new CreateRecurringProfileRequest { RecurringProfile = new Profile { ShopId = 1500, InitialCycleDuration = 6, DurationModifierId = 3 } });
+            Assert.Throws<FaultException<ValidationFault>>(() => service.CreateRecurringProfile(new CreateRecurringProfileRequest { RecurringProfile = new Profile { ShopId = 1500, InitialCycleDuration = 6, DurationModifierId = 3 } }));
             Assert.Equal(RecurringProfilesFault.FaultDetail.DuplicateProfile, Fault("Monthly", 2));
             Assert.Equal(RecurringProfilesFault.FaultDetail.DuplicateInitialCycleDuration, Fault("Every month", 1));
 

@@ -44,6 +44,7 @@ namespace Telravex.Acs.Tests
             Assert.Equal(customersCart, service.SetCustomerOnShoppingCart(set).NewShoppingCartIdForCustomer);
             Assert.Equal(1, service.GetLineItemCount(new GetLineItemCountRequest { ShoppingCartId = customersCart }).LineItemCount);
             Assert.Equal(customersCart, service.GetShoppingCartIdFromCustomer(new GetShoppingCartIdFromCustomerRequest { CustomerId = 1150 }).ShoppingCartId);
+            Assert.Equal(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound, Fault(() => service.GetShoppingCartIdFromCustomer(new GetShoppingCartIdFromCustomerRequest { CustomerId = 11599 })));
             Assert.Single(service.GetShoppingCartFromCustomer(new GetShoppingCartFromCustomerRequest { CustomerId = 1150 }).ShoppingCart.LineItems);
 
             set.ShoppingCartId = customersCart;

@@ -33,6 +33,9 @@ namespace Telravex.Acs.Tests
             Assert.Null(service.GetWishList(new GetWishListRequest { SelectedListId = cart }).WishList);
             Assert.Equal(birthday, Assert.Single(service.GetWishListsByNameAndCustomerId(new GetWishListsByNameAndCustomerIdRequest { CustomerId = customerId, Name = "Birthday" }).WishLists).SelectedListId);
             Assert.Equal("Christmas", Assert.Single(service.GetWishListsBySearchTerm(new GetWishListsBySearchTermRequest { CustomerId = customerId, SearchTerm = "rist" }).WishLists).Name);
+            Assert.Throws<FaultException<ValidationFault>>(() => service.GetWishList(new GetWishListRequest()));
+            Assert.Throws<FaultException<ValidationFault>>(() => service.GetWishListsByNameAndCustomerId(new GetWishListsByNameAndCustomerIdRequest { CustomerId = customerId }));
+            Assert.Throws<FaultException<ValidationFault>>(() => service.GetWishListsBySearchTerm(new GetWishListsBySearchTermRequest()));
         }
 
         [Fact]

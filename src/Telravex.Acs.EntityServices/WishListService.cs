@@ -22,7 +22,7 @@ namespace Telravex.Acs.Services
       catch (Telravex.Exceptions.ValidationException ex)
       {
         EventLogger.LogEvent(ex);
-        throw ex;
+        throw FaultsAssembler.MakeValidationFaultException(ex);
       }
       catch (Exception ex)
       {
@@ -46,7 +46,7 @@ namespace Telravex.Acs.Services
       catch (Telravex.Exceptions.ValidationException ex)
       {
         EventLogger.LogEvent(ex);
-        throw ex;
+        throw FaultsAssembler.MakeValidationFaultException(ex);
       }
       catch (Exception ex)
       {
@@ -142,7 +142,7 @@ namespace Telravex.Acs.Services
       catch (Telravex.Exceptions.ValidationException ex)
       {
         EventLogger.LogEvent(ex);
-        throw ex;
+        throw FaultsAssembler.MakeValidationFaultException(ex);
       }
       catch (Exception ex)
       {

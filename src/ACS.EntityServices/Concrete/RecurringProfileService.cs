@@ -22,10 +22,10 @@ namespace Telravex.Acs.Services
         {
             try
             {
+                request.ValidateRequest( "RecurringProfile" );
+
                 if ( !string.IsNullOrEmpty( request.RecurringProfile.Name ) && request.RecurringProfile.ShopId > 0 )
                 {
-                    request.ValidateRequest( "RecurringProfile" );
-
                     RecurringProfilesLogic.Create( request.RecurringProfile );
                 }
 

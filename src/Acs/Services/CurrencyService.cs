@@ -1,6 +1,8 @@
 namespace Telravex.Acs.Services
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
 
     using Telravex.Acs.Dal;
     using Telravex.Acs.Services.Faults;
@@ -71,12 +73,16 @@ namespace Telravex.Acs.Services
                 var currency = new Currency();
                 try
                 {
-                    currency = CurrenciesLogic.GetCurrency(request.Code);
+                    currency = CurrenciesLogic.GetCurrency(request.Code, db.Currency_ReadById(request.Id).Select(c => c.ShopId).FirstOrDefault());
                     if (currency.Id == request.Id)
                     {
                         // when update wiht same id
                         db.Currency_Update(request.Id, request.Code,
                                            request.Description, request.IsHidden);
+                    }
+                    else
+                    {
+                        throw new ValidationException("Currency", new ValidationErrors { { "Code", new List<string> { "Another currency of the shop has this code." } } });
                     }
                 }
                 catch (RecordNotFoundException<Currency>)
@@ -217,7 +223,7 @@ namespace Telravex.Acs.Services
             try
             {
                 request.ValidateRequest("Currency");
-                var currency = CurrenciesLogic.GetCurrency(request.Code);
+                var currency = CurrenciesLogic.GetCurrency(request.Code, request.ShopId);
 
                 var response = new CreateCurrencyResponse { CurrencyId = currency.Id };
                 return response;

@@ -74,8 +74,22 @@ namespace Telravex.Acs.Services
                 var validationResult = DiscountRulesLogic.IsDuplicateRuleItem(request.DiscountRule);
                 if (validationResult.ValidationSuccessful)
                 {
-                    response.DiscountRuleId = request.DiscountRule.Id;
-                    DiscountRulesLogic.Update(request.DiscountRule);
+                    // Check whether the discount rule defines get any item for equal or lesser value
+                    var getAnyItemDiscount = request.DiscountRule.IsAutoBenefit ||
+                                             request.DiscountRule.Discount.Percentage > 0 ||
+                                             (request.DiscountRule.Discount.Prices != null &&
+                                              request.DiscountRule.Discount.Prices.Count > 0);
+
+                    if (getAnyItemDiscount && request.DiscountRule.DiscountRuleItems?.Count > 1)
+                    {
+                        response.Message =
+                            "You can have only one rule item, if the discount rule defines 'get any item equal or lesser value'";
+                    }
+                    else
+                    {
+                        response.DiscountRuleId = request.DiscountRule.Id;
+                        DiscountRulesLogic.Update(request.DiscountRule);
+                    }
                 }
                 else
                 {

@@ -65,6 +65,7 @@ namespace Telravex.Acs.Services
             catch (Exception ex)
             {
                 EventLogger.LogEvent(ex);
+                throw FaultsAssembler.MakeUnexpectedFaultException();
             }
         }
 
@@ -122,6 +123,7 @@ namespace Telravex.Acs.Services
             catch (Exception ex)
             {
                 EventLogger.LogEvent(ex);
+                throw FaultsAssembler.MakeUnexpectedFaultException();
             }
         }
 
@@ -180,6 +182,7 @@ namespace Telravex.Acs.Services
             catch (Exception ex)
             {
                 EventLogger.LogEvent(ex);
+                throw FaultsAssembler.MakeUnexpectedFaultException();
             }
         }
     }

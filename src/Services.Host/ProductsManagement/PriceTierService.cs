@@ -22,9 +22,9 @@ namespace Telravex.Acs.Services
     {
       try
       { 
+        request.ValidateRequest<CreatePriceTierRequest>("PriceTier");
         if (!string.IsNullOrEmpty(request.Name) && request.ShopId > 0)
         {
-          request.ValidateRequest<CreatePriceTierRequest>("PriceTier");
           PriceTiersLogic.Create(request);
         }
         return new CreatePriceTierResponse();

@@ -96,6 +96,11 @@ namespace Telravex.Acs.Services
                 };
                 return response;
             }
+            catch (ValidationException v)
+            {
+                EventLogger.LogEvent(v);
+                throw Faults.FaultsAssembler.MakeValidationFaultException(v);
+            }
             catch (FaultException f)
             {
                 EventLogger.LogEvent(f);

@@ -62,7 +62,7 @@ namespace Telravex.Acs.Services.Faults
         public static FaultException<CarrierFault> MakeCarriersFaultException(CarrierFault.FaultDetail detail)
         {
             return new FaultException<CarrierFault>(
-                new CarrierFault { }, detail.ToString());
+                new CarrierFault { Detail = detail }, detail.ToString());
         }
 
         #endregion

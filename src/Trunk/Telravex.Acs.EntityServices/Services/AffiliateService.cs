@@ -62,7 +62,7 @@ namespace Telravex.Acs.Services
             {
                 #region ValidateRequest
 
-                request.ValidateRequest("AffiliatePrice");
+                request.ValidateRequest("Affiliate");
                 
                 #endregion
 
@@ -99,7 +99,7 @@ namespace Telravex.Acs.Services
             {
                 #region ValidateRequest
 
-                request.ValidateRequest("AffiliatePrice");
+                request.ValidateRequest("Affiliate");
                 
                 #endregion
 
@@ -156,7 +156,7 @@ namespace Telravex.Acs.Services
             {
                 #region ValidateRequest
 
-                request.ValidateRequest("AffiliatePrice");
+                request.ValidateRequest("Affiliate");
                 
                 #endregion
 
@@ -182,7 +182,7 @@ namespace Telravex.Acs.Services
             {
                 #region ValidateRequest
 
-                request.ValidateRequest("AffiliatePrice");
+                request.ValidateRequest("Affiliate");
                 
                 #endregion
 

@@ -277,7 +277,7 @@ namespace Telravex.Acs.Services
             {
                 Logger.LogEvent(ex);
 
-                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartAlreadyAssignedToCustomer);
+                throw FaultsAssembler.MakeShoppingCartsFaultException(ShoppingCartsFault.FaultDetail.ShoppingCartNotFound);
             }
             catch (Telravex.Exceptions.ValidationException ex)
             {

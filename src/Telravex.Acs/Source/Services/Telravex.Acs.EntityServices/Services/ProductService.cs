@@ -1126,13 +1126,13 @@ namespace Telravex.Acs.Services
                 ValidationErrorsExtensions.ValidateRequest(request, "Product");
                 var resp = new GetPredictiveSearchResultsResponse();
                 var results = new List<string>();
-                var db = new TelravexCommerceServerDataContext();
+                using var db = new TelravexCommerceServerDataContext();
 
                 var result = db.ProductReadPredictiveSearch(request.SearchTerm, request.LanguageLocalization, request.ShopId, request.CustomerId);
                 int limit = 0;
                 foreach (var productSummary in result)
                 {
-                    if (limit > 20)
+                    if (limit >= 20)
                         break;
                     results.Add(productSummary.Name);
                     limit++;
