@@ -12,6 +12,7 @@ namespace System.Web.Security
 
     public abstract class RoleProvider
     {
+        public abstract string ApplicationName { get; set; }
         public abstract void CreateRole(string roleName);
         public abstract bool DeleteRole(string roleName, bool throwOnPopulatedRole);
         public abstract bool RoleExists(string roleName);
@@ -24,6 +25,12 @@ namespace System.Web.Security
     public static class Roles
     {
         public static RoleProvider Provider { get; set; }
+
+        public static string ApplicationName
+        {
+            get { return Provider.ApplicationName; }
+            set { Provider.ApplicationName = value; }
+        }
 
         public static void CreateRole(string roleName)
         {

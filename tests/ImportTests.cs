@@ -42,7 +42,11 @@ namespace Telravex.Acs.Tests
             using (var db = new TelravexCommerceServerDataContext())
             {
                 Assert.Equal(new[] { "Acme, Inc.:True", "Bolt:False" }, db.Manufacturers.Where(m => m.ShopId == 962).OrderBy(m => m.Name).AsEnumerable().Select(m => m.Name + ":" + m.IsActive));
+                db.Shops.Add(new Dal.Shop { ShopId = 964 });
+                db.SubmitChanges();
             }
+            Assert.Throws<FaultException<ValidationFault>>(() => service.DoImport(new DoImportRequest { ImportExport = new ImportExport { ShopId = 964, EntityType = "Customer", Data = "UserName\nann964\nann964\n" } }));
+            Assert.Null(UsersLogic.GetUserByUserName("ann964", 964));
         }
 
         [Fact]

@@ -72,12 +72,12 @@ namespace Telravex.Acs.Tests
             Assert.Equal(UsersFault.FaultDetail.WrongAnswer, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Tom", EmailTemplateName = "Reset402", TokenValues = tokens })));
             Assert.Equal(UsersFault.FaultDetail.WrongCredentials, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "nobody402", Answer = "Rex", EmailTemplateName = "Reset402", TokenValues = tokens })));
             Assert.Equal(UsersFault.FaultDetail.MissingTokenNewPassword, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Rex", EmailTemplateName = "NoToken402", TokenValues = tokens })));
-            Assert.Equal(UsersFault.FaultDetail.InvalidEmailAddress, Fault(() => service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Rex", EmailTemplateName = "Reset402", TokenValues = new List<TokenValue> { new TokenValue { Key = "EmailAddress", Value = "not an address" } } })));
             Assert.False(Directory.Exists(mail));
 
             service.ResetPassword(new ResetPasswordRequest { ShopId = 402, UserName = "usr402", Answer = "Rex", EmailTemplateName = "Reset402", TokenValues = tokens });
             var text = File.ReadAllText(Assert.Single(Directory.GetFiles(mail)));
-            Assert.Contains("ann@example.com", text);
+            Assert.Contains("usr402@example.com", text);
+            Assert.DoesNotContain("ann@example.com", text);
             var password = Regex.Match(text, @"Hello Ann, your new password is (\w+)\.").Groups[1].Value;
             Assert.NotEmpty(password);
             Assert.Equal(402, service.AuthenticateCustomer(new AuthenticateCustomerRequest { ShopId = 402, UserName = "usr402", Password = password }).Customer.ShopId);
@@ -95,6 +95,7 @@ namespace Telravex.Acs.Tests
 
             Assert.Throws<FaultException<UnexpectedFault>>(() => service.ResetPasswordAsAdmin(new ResetPasswordAsAdminRequest { ShopId = 403, UserName = "usr403", Role = "Role403", EmailTemplateName = "Reset403" }));
             service.AddRoleToUser(new AddRoleToUserRequest { ShopId = 403, UserName = "usr403", Role = "Role403" });
+            Assert.Throws<FaultException<UnexpectedFault>>(() => service.ResetPasswordAsAdmin(new ResetPasswordAsAdminRequest { ShopId = 403, UserName = "usr403", Role = "Role403", EmailTemplateName = "Reset403", TokenValues = new List<TokenValue> { new TokenValue { Key = "EmailAddress", Value = "not an address" } } }));
             service.ResetPasswordAsAdmin(new ResetPasswordAsAdminRequest { ShopId = 403, UserName = "usr403", Role = "Role403", EmailTemplateName = "Reset403" });
 
             Assert.Contains("usr403@example.com", File.ReadAllText(Assert.Single(Directory.GetFiles(mail))));
@@ -202,6 +203,7 @@ namespace Telravex.Acs.Tests
         public void AddsRemovesAndReplacesSeveralRoles()
         {
             AddUser(413, "usr413", "pw", false);
+            AddUser(414, "usr413", "pw", false);
             foreach (var role in new[] { "A413", "B413", "C413" })
             {
                 service.CreateRole(new CreateRoleRequest { Role = role });
@@ -211,6 +213,7 @@ namespace Telravex.Acs.Tests
             service.AddUserToRoles(new AddUserToRolesRequest { ShopId = 413, Username = "usr413", Roles = new List<string> { "A413", "B413" } });
             service.AddUserToRoles(new AddUserToRolesRequest { ShopId = 413, Username = "usr413", Roles = new List<string> { "B413" } });
             Assert.Equal(new[] { "A413", "B413" }, roles());
+            Assert.False(service.GetUserRolesForAssociation(new GetUserRolesForAssociationRequest { ShopId = 414, Username = "usr413" }).Roles.Any(r => r.IsUserInRole));
             Assert.Equal(UsersFault.FaultDetail.InvalidRole, Fault(() => service.AddUserToRoles(new AddUserToRolesRequest { ShopId = 413, Username = "usr413", Roles = new List<string> { "C413", "Nope413" } })));
             Assert.Equal(new[] { "A413", "B413" }, roles());
 

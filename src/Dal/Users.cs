@@ -2,6 +2,7 @@ namespace Telravex.Acs.Dal
 {
     using System.Configuration.Provider;
     using System.Linq;
+    using System.Threading;
     using System.Web.Security;
     using Microsoft.EntityFrameworkCore;
 
@@ -20,6 +21,14 @@ namespace Telravex.Acs.Dal
 
     public class DataContextRoleProvider : RoleProvider
     {
+        private readonly AsyncLocal<string> applicationName = new AsyncLocal<string>();
+
+        public override string ApplicationName
+        {
+            get { return applicationName.Value; }
+            set { applicationName.Value = value; }
+        }
+
         public override void CreateRole(string roleName)
         {
             using (var db = new TelravexCommerceServerDataContext())
@@ -70,7 +79,7 @@ namespace Telravex.Acs.Dal
                 return (from ur in db.UserRoles
                         join u in db.Users on ur.UserId equals u.UserId
                         join r in db.Roles on ur.RoleId equals r.RoleId
-                        where u.UserName == username
+                        where u.UserName == username && u.ShopId.ToString() == ApplicationName
                         select r.Name).Distinct().ToArray();
             }
         }
@@ -79,7 +88,7 @@ namespace Telravex.Acs.Dal
         {
             using (var db = new TelravexCommerceServerDataContext())
             {
-                var users = db.Users.Where(u => usernames.Contains(u.UserName)).ToList();
+                var users = db.Users.Where(u => usernames.Contains(u.UserName) && u.ShopId.ToString() == ApplicationName).ToList();
                 var roles = db.Roles.Where(r => roleNames.Contains(r.Name)).ToList();
                 var missingUser = usernames.FirstOrDefault(n => !users.Any(u => u.UserName == n));
                 var missingRole = roleNames.FirstOrDefault(n => !roles.Any(r => r.Name == n));
@@ -107,7 +116,7 @@ namespace Telravex.Acs.Dal
                 db.UserRoles.RemoveRange(from ur in db.UserRoles
                                          join u in db.Users on ur.UserId equals u.UserId
                                          join r in db.Roles on ur.RoleId equals r.RoleId
-                                         where usernames.Contains(u.UserName) && roleNames.Contains(r.Name)
+                                         where usernames.Contains(u.UserName) && u.ShopId.ToString() == ApplicationName && roleNames.Contains(r.Name)
                                          select ur);
                 db.SubmitChanges();
             }

@@ -186,11 +186,11 @@ namespace Telravex.Acs.Services
             SetDefault(db, row, Dto.Contacts.ContactType.Billing, contact.IsBillingDefault);
             SetDefault(db, row, Dto.Contacts.ContactType.Shipping, contact.IsShippingDefault);
             db.SubmitChanges();
-            if (contact.IsCustomerDefault)
+            if (contact.IsCustomerDefault || row.CustomerId != null)
             {
-                foreach (var customer in db.Customers.Where(c => c.CustomerId == row.CustomerId))
+                foreach (var customer in db.Customers.Where(c => c.CustomerId == row.CustomerId && (contact.IsCustomerDefault || c.DefaultContactId == row.ContactId)))
                 {
-                    customer.DefaultContactId = row.ContactId;
+                    customer.DefaultContactId = contact.IsCustomerDefault ? row.ContactId : null;
                 }
                 db.SubmitChanges();
             }

@@ -118,6 +118,14 @@ namespace Telravex.Acs.Services
                     {
                         Add(errors, key, string.Format("A manufacturer named '{0}' already exists.", manufacturer.Name));
                     }
+                    if (row is CustomerDto customer && (UsersLogic.GetUserByUserName(customer.UserName, customer.ShopId) != null || rows.OfType<CustomerDto>().Any(c => c.UserName == customer.UserName)))
+                    {
+                        Add(errors, key, string.Format("A user named '{0}' already exists.", customer.UserName));
+                    }
+                    if (row is CustomerDto withRole && !string.IsNullOrEmpty(withRole.Role) && !UsersLogic.ReadAllRoles().Any(r => r.Name == withRole.Role))
+                    {
+                        Add(errors, key, string.Format("The role '{0}' does not exist.", withRole.Role));
+                    }
                     rows.Add(row);
                 }
             }

@@ -56,6 +56,7 @@ namespace Telravex.Acs.Services
             using (var db = new TelravexCommerceServerDataContext())
             {
                 var user = db.Users.FirstOrDefault(u => u.ShopId == request.ShopId && u.UserName == request.UserName);
+                Roles.ApplicationName = request.ShopId.ToString();
                 if (user == null || (!string.IsNullOrEmpty(request.Role) && !Roles.IsUserInRole(user.UserName, request.Role)))
                 {
                     throw new InvalidUserNameException();
@@ -73,7 +74,7 @@ namespace Telravex.Acs.Services
                     throw new MissingTokenNewPasswordException();
                 }
                 var tokens = request.TokenValues?.ToDictionary(t => t.Key, t => t.Value) ?? new Dictionary<string, string>();
-                if (!tokens.TryGetValue("EmailAddress", out var email) || string.IsNullOrEmpty(email))
+                if (!asAdmin || !tokens.TryGetValue("EmailAddress", out var email) || string.IsNullOrEmpty(email))
                 {
                     tokens["EmailAddress"] = user.Email;
                 }
@@ -183,6 +184,7 @@ namespace Telravex.Acs.Services
         public static AddRoleToUserResponse AddRoleToUser(AddRoleToUserRequest request)
         {
             var user = GetUserByUserName(request.UserName, request.ShopId) ?? throw FaultsAssembler.MakeUsersFaultException(UsersFault.FaultDetail.UserNotFound);
+            Roles.ApplicationName = user.ShopId.ToString();
             AddUserToRoles(user.UserName, new List<string> { request.Role });
             return new AddRoleToUserResponse();
         }
@@ -190,6 +192,7 @@ namespace Telravex.Acs.Services
         public static RemoveRoleFromUserResponse RemoveRoleFromUser(RemoveRoleFromUserRequest request)
         {
             var user = GetUserByUserName(request.UserName, request.ShopId) ?? throw FaultsAssembler.MakeUsersFaultException(UsersFault.FaultDetail.UserNotFound);
+            Roles.ApplicationName = user.ShopId.ToString();
             RemoveUserFromRoles(user.UserName, new List<string> { request.Role });
             return new RemoveRoleFromUserResponse();
         }

@@ -507,6 +507,7 @@ namespace Telravex.Acs.Services
                     var user = UsersLogic.GetUserByUserName(request.Username, request.ShopId);
                     if (user != null)
                     {
+                        Roles.ApplicationName = user.ShopId.ToString();
                         UsersLogic.AddUserToRoles(user.UserName, request.Roles);
                     }
                 }
@@ -542,6 +543,7 @@ namespace Telravex.Acs.Services
                     var user = UsersLogic.GetUserByUserName(request.Username, request.ShopId);
                     if (user != null)
                     {
+                        Roles.ApplicationName = user.ShopId.ToString();
                         UsersLogic.RemoveUserFromRoles(user.UserName, request.Roles);
                     }
                 }
@@ -584,6 +586,7 @@ namespace Telravex.Acs.Services
                         var user = UsersLogic.GetUserByUserName(request.Username, request.ShopId);
                         if (user != null)
                         {
+                            Roles.ApplicationName = user.ShopId.ToString();
                             isUserInRole = Roles.IsUserInRole(user.UserName, role.Name);
                         }
                     }
@@ -626,6 +629,7 @@ namespace Telravex.Acs.Services
                     var user = UsersLogic.GetUserByUserName(request.Username, request.ShopId);
                     if (user != null)
                     {
+                        Roles.ApplicationName = user.ShopId.ToString();
                         var currentRoles = Roles.GetRolesForUser(user.UserName);
                         if (currentRoles.Length > 0)
                         {
