@@ -186,7 +186,7 @@ namespace Telravex.Acs.Services
             SetDefault(db, row, Dto.Contacts.ContactType.Billing, contact.IsBillingDefault);
             SetDefault(db, row, Dto.Contacts.ContactType.Shipping, contact.IsShippingDefault);
             db.SubmitChanges();
-            if (contact.IsCustomerDefault || row.CustomerId != null)
+            if (row.CustomerId != null)
             {
                 foreach (var customer in db.Customers.Where(c => c.CustomerId == row.CustomerId && (contact.IsCustomerDefault || c.DefaultContactId == row.ContactId)))
                 {

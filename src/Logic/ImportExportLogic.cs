@@ -5,6 +5,7 @@ namespace Telravex.Acs.Services
     using System.Globalization;
     using System.IO;
     using System.Linq;
+    using System.Web.Security;
     using Microsoft.VisualBasic.FileIO;
     using Telravex.Acs.Dal;
     using Telravex.Acs.Dto.Shops;
@@ -122,7 +123,7 @@ namespace Telravex.Acs.Services
                     {
                         Add(errors, key, string.Format("A user named '{0}' already exists.", customer.UserName));
                     }
-                    if (row is CustomerDto withRole && !string.IsNullOrEmpty(withRole.Role) && !UsersLogic.ReadAllRoles().Any(r => r.Name == withRole.Role))
+                    if (row is CustomerDto withRole && !string.IsNullOrEmpty(withRole.Role) && !Roles.Provider.RoleExists(withRole.Role))
                     {
                         Add(errors, key, string.Format("The role '{0}' does not exist.", withRole.Role));
                     }
