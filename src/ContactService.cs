@@ -43,14 +43,14 @@ namespace Telravex.Acs.Services
             {
                 request.ValidateRequest("Contact");
                 var subscriptionId = 0L;
-                subscriptionId = ContactsLogic.GetSubcriptionByName(request.Contact.ShopId, request.Contact.SubscriptionType);
+                subscriptionId = ContactsLogic.GetSubscriptionByName(request.Contact.ShopId, request.Contact.SubscriptionType);
                 if (subscriptionId <= 0)
                 {
                     throw Faults.FaultsAssembler.MakeContactsFaultException(
                         Messages.Contacts.ContactsFault.Detail.NotExist);
                 }
                 request.Contact.subscriptionId = subscriptionId;
-                var isDuplicateContact = ContactsLogic.IsDuplcateContactSubscription(subscriptionId, request.Contact.Email, request.Contact.ShopId);
+                var isDuplicateContact = ContactsLogic.IsDuplicateContactSubscription(subscriptionId, request.Contact.Email, request.Contact.ShopId);
                 if (isDuplicateContact)
                 {
                     throw Faults.FaultsAssembler.MakeContactsFaultException(Messages.Contacts.ContactsFault.Detail.Unique);

@@ -87,7 +87,7 @@ namespace Telravex.Acs.Services
             }
             catch (SqlException dbException)
             {
-                if (dbException.Number == DbHelpers.SQL_UNIQUE_KEY_CONTRAINT_VIOLATION)
+                if (dbException.Number == DbHelpers.SQL_UNIQUE_KEY_CONSTRAINT_VIOLATION)
                 {
                     throw FaultsAssembler.MakeCustomersFaultException(CustomersFault.FaultDetail.DuplicateUsername);
                 }
@@ -124,7 +124,7 @@ namespace Telravex.Acs.Services
             }
             catch (SqlException dbException)
             {
-                if (dbException.Number == DbHelpers.SQL_UNIQUE_KEY_CONTRAINT_VIOLATION)
+                if (dbException.Number == DbHelpers.SQL_UNIQUE_KEY_CONSTRAINT_VIOLATION)
                 {
                     throw FaultsAssembler.MakeCustomersFaultException(CustomersFault.FaultDetail.CustomerNotFound);
                 }

@@ -25,12 +25,12 @@ namespace Telravex.Acs.Services
         {
             try
             {
-                if (ManufactuersLogic.DoesExist(request.Manufacturer))
+                if (ManufacturersLogic.DoesExist(request.Manufacturer))
                     throw new FaultException<ManufacturersFault>(new ManufacturersFault(ManufacturersFault.FaultDetail.Validation));
                     
                 CreateManufacturerResponse response=new CreateManufacturerResponse
                 {
-                    ManufacturerId = ManufactuersLogic.Create(request.Manufacturer)
+                    ManufacturerId = ManufacturersLogic.Create(request.Manufacturer)
                 };
                 return response;
             }
@@ -54,11 +54,11 @@ namespace Telravex.Acs.Services
         {
             try
             {
-                if (ManufactuersLogic.DoesExist(request.Manufacturer))
+                if (ManufacturersLogic.DoesExist(request.Manufacturer))
                     throw new FaultException<ManufacturersFault>(new ManufacturersFault(ManufacturersFault.FaultDetail.Validation));
 
                 UpdateManufacturerResponse response=new UpdateManufacturerResponse();
-                ManufactuersLogic.Update( request.Manufacturer);
+                ManufacturersLogic.Update( request.Manufacturer);
                 response.Manufacturer = request.Manufacturer;
                 return response;
             }
@@ -83,7 +83,7 @@ namespace Telravex.Acs.Services
         {
             try
             {
-                ManufactuersLogic.ToggleActive(request.ManufacturerId);
+                ManufacturersLogic.ToggleActive(request.ManufacturerId);
                 return new ToggleActiveManufacturerResponse();
             }
             catch (ValidationException vex)
@@ -104,7 +104,7 @@ namespace Telravex.Acs.Services
             {
                 return new ManufacturerReadByIdResponse
                 {
-                    Manufacturer = ManufactuersLogic.GetById(request.ManufacturerId)
+                    Manufacturer = ManufacturersLogic.GetById(request.ManufacturerId)
                 };
             }
             catch (ValidationException vex)
@@ -124,7 +124,7 @@ namespace Telravex.Acs.Services
             try
             {
                 return new ManufacturerReadByNameResponse
-                      {Manufacturer = ManufactuersLogic.GetByName(request.Name, request.ShopId)};
+                      {Manufacturer = ManufacturersLogic.GetByName(request.Name, request.ShopId)};
             }
             catch (ValidationException vex)
             {
@@ -144,7 +144,7 @@ namespace Telravex.Acs.Services
             {
                 return new ManufacturerReadAllResponse
                 {
-                    Manufacturers = ManufactuersLogic.GetAll(request.ShopId)
+                    Manufacturers = ManufacturersLogic.GetAll(request.ShopId)
                 };
             }
             catch (ValidationException vex)
@@ -165,7 +165,7 @@ namespace Telravex.Acs.Services
             {
                 return new ManufacturerReadAllActiveResponse
                 {
-                    Manufacturers = ManufactuersLogic.GetAllActive(request.ShopId)
+                    Manufacturers = ManufacturersLogic.GetAllActive(request.ShopId)
                 };
             }
             catch (ValidationException vex)
@@ -184,7 +184,7 @@ namespace Telravex.Acs.Services
         {
             try
             {
-                return ManufactuersLogic.GetBySearch(request);
+                return ManufacturersLogic.GetBySearch(request);
             }
             catch (ValidationException vex)
             {
@@ -204,7 +204,7 @@ namespace Telravex.Acs.Services
             {
                 return new ManufacturerReadAllDiscountsResponse
                 {
-                    Discounts = ManufactuersLogic.GetDiscounts(request.ManufacturerId)
+                    Discounts = ManufacturersLogic.GetDiscounts(request.ManufacturerId)
                 };
             }
             catch (ValidationException vex)
@@ -225,7 +225,7 @@ namespace Telravex.Acs.Services
             {
                 return new ManufacturerCreateDiscountResponse
                 {
-                    DiscountId = ManufactuersLogic.CreateDiscount(request.Discount, request.ManufacturerId)
+                    DiscountId = ManufacturersLogic.CreateDiscount(request.Discount, request.ManufacturerId)
                 };
             }
             catch (ValidationException vex)
@@ -246,7 +246,7 @@ namespace Telravex.Acs.Services
             {
                 return new ManufacturerUpdateDiscountResponse
                 {
-                    DiscountId = ManufactuersLogic.UpdateDiscount(request.Discount, request.ManufacturerId)
+                    DiscountId = ManufacturersLogic.UpdateDiscount(request.Discount, request.ManufacturerId)
                 };
             }
             catch (ValidationException vex)
@@ -272,7 +272,7 @@ namespace Telravex.Acs.Services
             {
                 return new ManufacturerGetDiscountByIdResponse
                 {
-                    Discount = ManufactuersLogic.GetDiscount(request.DiscountId)
+                    Discount = ManufacturersLogic.GetDiscount(request.DiscountId)
                 };
             }
             catch (ValidationException vex)
@@ -295,7 +295,7 @@ namespace Telravex.Acs.Services
                     throw new FaultException<Messages.Discounts.DiscountsFault>(new Messages.Discounts.DiscountsFault(Messages.Discounts.DiscountsFault.FaultDetail.DiscountInUse));
 
 
-                ManufactuersLogic.RemoveDiscount(request.DiscountId);
+                ManufacturersLogic.RemoveDiscount(request.DiscountId);
                 return new ManufacturerDeleteDiscountResponse();
             }catch(FaultException)
             {

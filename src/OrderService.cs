@@ -257,7 +257,7 @@ namespace Telravex.Acs.Services
 			{
 				var response = new GetOrderLineItemsResponse()
 				{
-					OrderLineItems = OrdersLogic.GetOrderLinteItems(request.OrderId, request.Language)
+					OrderLineItems = OrdersLogic.GetOrderLineItems(request.OrderId, request.Language)
 				};
 				return response;
 			}

@@ -659,7 +659,7 @@ namespace Telravex.Acs.Services
             try
             {
                 request.ValidateRequest("Shop");
-                GetActivePageAnchorsBySearchResponse response = ShopsLogic.GetPageAnchorsBysearch(request);
+                GetActivePageAnchorsBySearchResponse response = ShopsLogic.GetPageAnchorsBySearch(request);
                 return response;
             }
             catch (ValidationException e)

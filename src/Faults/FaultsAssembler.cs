@@ -547,11 +547,11 @@ namespace Telravex.Acs.Services.Faults
 
         #region Promotions
 
-        public static FaultException<PromotionsFault> DtoFaultExceptionPromotionsFault(PromotionsFault.FaultDetail faultDetail)
+        public static FaultException<PromotionsFault> MakePromotionsFaultException(PromotionsFault.FaultDetail faultDetail)
         {
-            return DtoFaultExceptionPromotionsFault(faultDetail, faultDetail.ToString());
+            return MakePromotionsFaultException(faultDetail, faultDetail.ToString());
         }
-        public static FaultException<PromotionsFault> DtoFaultExceptionPromotionsFault(PromotionsFault.FaultDetail faultDetail, string reason)
+        public static FaultException<PromotionsFault> MakePromotionsFaultException(PromotionsFault.FaultDetail faultDetail, string reason)
         {
             return new FaultException<PromotionsFault>(new PromotionsFault(faultDetail), reason);
         }

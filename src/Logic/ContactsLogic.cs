@@ -134,7 +134,7 @@ namespace Telravex.Acs.Services
             }
         }
 
-        public static long GetSubcriptionByName(long shopId, string name)
+        public static long GetSubscriptionByName(long shopId, string name)
         {
             using (var db = new TelravexCommerceServerDataContext())
             {
@@ -142,7 +142,7 @@ namespace Telravex.Acs.Services
             }
         }
 
-        public static bool IsDuplcateContactSubscription(long subscriptionId, string email, long shopId)
+        public static bool IsDuplicateContactSubscription(long subscriptionId, string email, long shopId)
         {
             using (var db = new TelravexCommerceServerDataContext())
             {

@@ -63,7 +63,7 @@ namespace Telravex.Acs.Services
                     }
                     break;
                 case Manufacturer manufacturer:
-                    ManufactuersLogic.Create(manufacturer);
+                    ManufacturersLogic.Create(manufacturer);
                     break;
                 case CustomerDto customer:
                     var errorCode = CustomersLogic.CreateCustomer(customer).ErrorCode;
@@ -115,7 +115,7 @@ namespace Telravex.Acs.Services
                     var rowErrors = new ValidationErrors();
                     rowErrors.Validate(row);
                     rowErrors.SelectMany(e => e.Value).ToList().ForEach(message => Add(errors, key, message));
-                    if (row is Manufacturer manufacturer && ManufactuersLogic.DoesExist(manufacturer))
+                    if (row is Manufacturer manufacturer && ManufacturersLogic.DoesExist(manufacturer))
                     {
                         Add(errors, key, string.Format("A manufacturer named '{0}' already exists.", manufacturer.Name));
                     }

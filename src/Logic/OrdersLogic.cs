@@ -119,7 +119,7 @@ namespace Telravex.Acs.Services
             return Detail(orderId, language, true);
         }
 
-        public static List<OrderLineItem> GetOrderLinteItems(long orderId, string language)
+        public static List<OrderLineItem> GetOrderLineItems(long orderId, string language)
         {
             using (var db = new TelravexCommerceServerDataContext())
             {
@@ -270,7 +270,7 @@ namespace Telravex.Acs.Services
             using (var db = new TelravexCommerceServerDataContext())
             {
                 var order = db.OrderReadById(orderId).SingleRecord() ?? throw new RecordNotFoundException<Dal.Order>();
-                var lines = GetOrderLinteItems(orderId, language);
+                var lines = GetOrderLineItems(orderId, language);
                 return new Dto.Orders.OrderDetail
                 {
                     OrderId = order.OrderId,

@@ -231,7 +231,7 @@ namespace Telravex.Acs.Services
             return new GetImportSchemaByTypeResponse { Fields = ImportExportLogic.GetSchema(entity) };
         }
 
-        public static GetActivePageAnchorsBySearchResponse GetPageAnchorsBysearch(GetActivePageAnchorsBySearchRequest request)
+        public static GetActivePageAnchorsBySearchResponse GetPageAnchorsBySearch(GetActivePageAnchorsBySearchRequest request)
         {
             using (var db = new TelravexCommerceServerDataContext())
             {

@@ -7,7 +7,7 @@ namespace Telravex.Acs.Services
     using Telravex.Acs.Services.Messages.Manufacturers;
     using Telravex.Exceptions;
 
-    public static class ManufactuersLogic
+    public static class ManufacturersLogic
     {
         public static long Create(Manufacturer manufacturer)
         {
