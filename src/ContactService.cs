@@ -110,7 +110,7 @@ namespace Telravex.Acs.Services
 
                             if (oldContact.IsCustomerDefault)
                             {
-                                ContactsLogic.UpdateTraitContact(oldContact.Id, newContactId);
+                                ContactsLogic.UpdateCustomerDefaultContact(oldContact.Id, newContactId);
                             }
                             ContactsLogic.DeleteContact(new Messages.Contacts.DeleteContactRequest() { ContactId = oldContact.Id });
                         }

@@ -171,9 +171,9 @@ namespace Telravex.Acs.Services
             try
             {
                 request.ValidateRequest("Currency");
-                var currency = CurrenciesLogic.GetCurrencies(request.ShopId);
+                var currencies = CurrenciesLogic.GetCurrencies(request.ShopId);
 
-                return new ReadCurrenciesResponse { Currencies = currency };
+                return new ReadCurrenciesResponse { Currencies = currencies };
             }
             catch (Exceptions.ValidationException vex)
             {
@@ -197,9 +197,9 @@ namespace Telravex.Acs.Services
             try
             {
                 request.ValidateRequest("Currency");
-                var currency = CurrenciesLogic.GetAllCurrencies(request.ShopId);
+                var currencies = CurrenciesLogic.GetAllCurrencies(request.ShopId);
 
-                return new ReadAllCurrenciesResponse { Currencies = currency };
+                return new ReadAllCurrenciesResponse { Currencies = currencies };
             }
             catch (Exceptions.ValidationException vex)
             {

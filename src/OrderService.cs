@@ -125,13 +125,13 @@ namespace Telravex.Acs.Services
 				var orderSummaryList = new List<OrderSummary>();
 				foreach (var item in orders)
 				{
-					var currencyCode = db.Currency_ReadById(item.CurrencyId).SingleRecord();
+					var currency = db.Currency_ReadById(item.CurrencyId).SingleRecord();
 					orderSummaryList.Add(new OrderSummary
 													{
 														Id = item.OrderId,
 														ExternalId = item.ExternalId,
 														OrderAmount = OrdersLogic.GetOrderTotal(item.OrderId),
-														OrderCurrency = currencyCode.Code,
+														OrderCurrency = currency.Code,
 														OrderDate = item.SelectedList.DateCreated,
 														OrderStatus = item.OrderStatus.StatusName,
 														CustomerId = item.SelectedList.CustomerId.GetValueOrDefault(),

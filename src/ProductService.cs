@@ -1129,13 +1129,13 @@ namespace Telravex.Acs.Services
                 using var db = new TelravexCommerceServerDataContext();
 
                 var result = db.ProductReadPredictiveSearch(request.SearchTerm, request.LanguageLocalization, request.ShopId, request.CustomerId);
-                int limit = 0;
+                int count = 0;
                 foreach (var productSummary in result)
                 {
-                    if (limit >= 20)
+                    if (count >= 20)
                         break;
                     results.Add(productSummary.Name);
-                    limit++;
+                    count++;
                 }
                 resp.Results = results;
                 return resp;

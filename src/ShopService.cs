@@ -390,7 +390,7 @@ namespace Telravex.Acs.Services
                 request.ValidateRequest("Shop");
                 var response = new GetShopReportByNameResponse
                                {
-                                   Report = ShopsLogic.GetShopReportsByName(request.ShopId, request.Name)
+                                   Report = ShopsLogic.GetShopReportByName(request.ShopId, request.Name)
                                };
 
                 return response;

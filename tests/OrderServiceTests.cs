@@ -20,7 +20,7 @@ namespace Telravex.Acs.Tests
     {
         private readonly OrderService service = new OrderService();
 
-        private static long Shop(long shopId)
+        private static long AddProduct(long shopId)
         {
             var currencyId = Add(new Currency { ShopId = shopId, Code = "USD" }).Id;
             var productId = Add(new Product { ShopId = shopId, IsActive = true }).ProductId;
@@ -43,7 +43,7 @@ namespace Telravex.Acs.Tests
         [Fact]
         public void CreatesUpdatesListsAndSearchesOrders()
         {
-            var product = Shop(1300);
+            var product = AddProduct(1300);
             var first = Place(1300, product, 2, "Smith", customerId: 1300);
             var second = Place(1300, product, 1, "Jones", customerId: 1300);
             var missing = new CreateOrderRequest { Order = new Order { ShopId = 1300, ShoppingCartId = 999999, CurrencyCode = "USD" } };
@@ -73,7 +73,7 @@ namespace Telravex.Acs.Tests
         [Fact]
         public void ReadsAnOrderForCustomerAndAdmin()
         {
-            var id = Place(1310, Shop(1310), 3, "Brown");
+            var id = Place(1310, AddProduct(1310), 3, "Brown");
             service.UpdateOrder(new UpdateOrderRequest { OrderId = id, Notes = "call first" });
 
             var detail = service.GetOrderDetails(new GetOrderDetailsRequest { OrderId = id, Language = "fr-FR" }).OrderDetail;
@@ -87,7 +87,7 @@ namespace Telravex.Acs.Tests
         [Fact]
         public void KeepsLinesContactsAndThePaymentProfileUpToDate()
         {
-            var id = Place(1320, Shop(1320), 1, "Green", customerId: 1320);
+            var id = Place(1320, AddProduct(1320), 1, "Green", customerId: 1320);
             var detail = service.GetOrderDetailsAdmin(new GetOrderDetailsRequest { OrderId = id }).OrderDetail;
             var lineId = detail.LineItems.Single().Id;
             service.UpdateLineItemStatus(new UpdateLineItemStatusRequest { OrderDetailId = lineId, Status = "Backordered" });
@@ -112,7 +112,7 @@ namespace Telravex.Acs.Tests
         [Fact]
         public void GivesTodaysFiguresAndMailsCustomerAndWarehouse()
         {
-            var product = Shop(1330);
+            var product = AddProduct(1330);
             Place(1330, product, 2, "White");
             var id = Place(1330, product, 1, "Black");
             var stats = service.GetTodaysOrderStats(new GetTodaysOrderStatsRequest { ShopId = 1330 });
@@ -133,14 +133,14 @@ namespace Telravex.Acs.Tests
         [Fact]
         public void TakesTheTaxRateFromTheShippingCountryAndState()
         {
-            var product = Shop(1340);
+            var product = AddProduct(1340);
             Add(new ShopConfiguration { ShopId = 1340, Type = "TaxRate", Key = "US/CA", Value = "7.25" });
             Add(new ShopConfiguration { ShopId = 1340, Type = "TaxRate", Key = "Default", Value = "1.5" });
             decimal Tax(long orderId) => service.GetTaxRateForOrder(new GetTaxRateForOrderRequest { OrderId = orderId }).TaxRate;
 
             Assert.Equal(7.25m, Tax(Place(1340, product, 1, "Tax", "US", "CA")));
             Assert.Equal(1.5m, Tax(Place(1340, product, 1, "Tax", "FR", null)));
-            Assert.Equal(0m, Tax(Place(1341, Shop(1341), 1, "Tax")));
+            Assert.Equal(0m, Tax(Place(1341, AddProduct(1341), 1, "Tax")));
         }
     }
 }

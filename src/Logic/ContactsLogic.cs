@@ -114,7 +114,7 @@ namespace Telravex.Acs.Services
             }
         }
 
-        public static void UpdateTraitContact(long oldContactId, long newContactId)
+        public static void UpdateCustomerDefaultContact(long oldContactId, long newContactId)
         {
             using (var db = new TelravexCommerceServerDataContext())
             {

@@ -295,17 +295,17 @@ namespace Telravex.Acs.Services
         {
             var billing = order.BillingContact ?? new Dto.Contacts.Contact();
             var shipping = order.ShippingContact ?? billing;
-            var money = CultureInfo.InvariantCulture;
+            var culture = CultureInfo.InvariantCulture;
             EmailLogic.Send(order.ShopId, templateName, new Dictionary<string, string>
             {
                 { "EmailAddress", emailAddress },
-                { "OrderId", order.OrderId.ToString(money) },
+                { "OrderId", order.OrderId.ToString(culture) },
                 { "FirstName", billing.FirstName },
                 { "LastName", billing.LastName },
-                { "OrderTotal", order.Total.ToString("0.00", money) },
+                { "OrderTotal", order.Total.ToString("0.00", culture) },
                 { "CurrencyCode", order.CurrencyCode },
                 { "ShippingAddress", string.Join(", ", new[] { shipping.Address1, shipping.City, shipping.State, shipping.PostalCode, shipping.Country }.Where(s => !string.IsNullOrEmpty(s))) },
-                { "LineItems", string.Join(Environment.NewLine, order.LineItems.Select(l => l.Quantity + " x " + l.Name + " " + l.Total.ToString("0.00", money))) }
+                { "LineItems", string.Join(Environment.NewLine, order.LineItems.Select(l => l.Quantity + " x " + l.Name + " " + l.Total.ToString("0.00", culture))) }
             });
         }
     }

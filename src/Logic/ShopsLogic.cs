@@ -218,7 +218,7 @@ namespace Telravex.Acs.Services
             }
         }
 
-        public static Report GetShopReportsByName(long shopId, string name)
+        public static Report GetShopReportByName(long shopId, string name)
         {
             using (var db = new TelravexCommerceServerDataContext())
             {
