@@ -23,8 +23,7 @@ namespace Telravex.Acs.Services
                 TelravexCommerceServerDataContext db = new TelravexCommerceServerDataContext();
                 Telravex.Acs.Dal.GatewayStatus gatewayStatus = db.GatewayStatusReadByName(request.Status.ToString()).FirstOrDefault();
                 PaymentGateway paymentGateway = request.CreateDalPaymentGateway(gatewayStatus); 
-                long id = 0;
-                paymentGateway.PaymentGatewayId = id;
+                paymentGateway.PaymentGatewayId = 0;
                 db.PaymentGatewayCreate(paymentGateway);
 
                 return new CreatePaymentGatewayResponse()
@@ -61,8 +60,7 @@ namespace Telravex.Acs.Services
                             join gs in dc.GatewayStatus on p.StatusId equals gs.GatewayStatusId
                             where gs.Name.Equals("Active") && p.ShopId == paymentGateway.ShopId && p.PaymentGatewayId != paymentGateway.PaymentGatewayId
                             select p;
-                    int p_count = q.Count();
-                    if (p_count == 0)
+                    if (q.Count() == 0)
                     {
                         throw new PaymentGatewayShouldBeActive();
                     }

@@ -309,9 +309,8 @@ namespace Telravex.Acs.Services
                                     RowsPerPage = request.RowsPerPage,
                                     ShopId = request.ShopId
                                 };
-                var productOrdering = request.ProductOrdering;
                 int totalRows;
-                var products = ProductsLogic.GetProducts(searchParameters, productOrdering, out totalRows);
+                var products = ProductsLogic.GetProducts(searchParameters, request.ProductOrdering, out totalRows);
                 return new ProductsResponse() { Products = products, TotalCount = totalRows };
             }
             catch (ValidationException ex)

@@ -20,12 +20,12 @@ namespace Telravex.Extensions
 
         public static long? MakeNullIfZero(this long value)
         {
-            return value == 0 ? (long?)null : value;
+            return value == 0 ? null : value;
         }
 
         public static DateTime? MakeNullIfMinValue(this DateTime value)
         {
-            return value == DateTime.MinValue ? (DateTime?)null : value;
+            return value == DateTime.MinValue ? null : value;
         }
 
         public static DateTime AsDateTime(this DateTime? value)

@@ -57,7 +57,7 @@ namespace Telravex.Acs.Services
             return (from d in departments
                     join t in localized on d.DepartmentId equals t.DepartmentId into translations
                     from t in translations.DefaultIfEmpty()
-                    join i in db.Images on d.ImageId equals (long?)i.ImageId into images
+                    join i in db.Images on d.ImageId equals i.ImageId into images
                     from i in images.DefaultIfEmpty()
                     orderby d.SortOrder, d.DepartmentId
                     select new DepartmentDto { Id = d.DepartmentId, ParentId = d.ParentId, Name = t != null ? t.Name : d.Name, AltTag = t.AltTag, ImageUrl = i.Url }).ToList();

@@ -355,7 +355,7 @@ namespace Telravex.Acs.Services
             using (var db = new TelravexCommerceServerDataContext())
             {
                 return UserSecretQuestion(db, from c in db.Customers
-                                              join u in db.Users on c.UserId equals (long?)u.UserId
+                                              join u in db.Users on c.UserId equals u.UserId
                                               where c.CustomerId == customerId
                                               select u);
             }

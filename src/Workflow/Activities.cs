@@ -51,7 +51,7 @@ namespace Telravex.Workflow.Activities
             using (var db = new TelravexCommerceServerDataContext())
             {
                 var bought = from d in db.OrderDetails
-                             join i in db.GiftRegistryItems on d.GiftRegistryItemId equals (long?)i.GiftRegistryItemId
+                             join i in db.GiftRegistryItems on d.GiftRegistryItemId equals i.GiftRegistryItemId
                              where d.OrderId == orderId
                              select new { Item = i, d.Quantity };
                 foreach (var line in bought.ToList())
